@@ -3,7 +3,6 @@ using Cursed.gob;
 using Cursed.geom;
 using Cursed.gob.mob;
 using Cursed.gob.tile;
-using Cursed.utils;
 using Box2D.XNA;
 using Microsoft.Xna.Framework;
 

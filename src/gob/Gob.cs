@@ -6,7 +6,6 @@ using Cursed.input;
 using Cursed.gob.mob;
 using Cursed.input.ai;
 using Cursed.view.renders;
-using Cursed.util;
 using Cursed.geom;
 using Cursed.col;
 using Cursed.view;

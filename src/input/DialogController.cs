@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Cursed.gob;
 using Microsoft.Xna.Framework;
-using Cursed.gob.triggerbox;
 using Cursed.gob.mob;
 using Cursed.view.renders;
 

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using Cursed.geom;
 using Cursed.view;
-using Cursed.view.models;
 using Cursed.view.renders;
 
 namespace Cursed.view {

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 using Cursed.input;
-using Cursed.input.logic;
 using Cursed.geom;
 using Cursed.sound;
 using Cursed.view.renders;

@@ -2,7 +2,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Cursed.view.renders;
 using Cursed.geom;
-using Cursed.physics;
 using Cursed.gob.mob.kob;
 
 namespace Cursed.gob.mob

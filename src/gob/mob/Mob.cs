@@ -3,7 +3,6 @@ using Cursed.geom;
 using Cursed.view;
 using Cursed.view.renders;
 using Cursed.gob.tile;
-using Cursed.util;
 using Microsoft.Xna.Framework;
 using System;
 
@@ -290,7 +289,7 @@ namespace Cursed.gob.mob {
                 if(other is Water) {
                     if(!((Water)other).WaterInfo.Deep || ((Water)other).IsBridged)
                         return false;
-                    Console.WriteLine("touching water");
+                    System.Console.WriteLine("touching water");
                 }
             }
             return base.CanTouch(other);

@@ -1,5 +1,4 @@
 using Cursed.input;
-using Cursed.gob.item;
 using Cursed.gob.mob;
 using Cursed.geom;
 using Cursed.view;

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Cursed.gob.mob.kob;
-using Cursed.gob.kob;
 using Cursed.gob;
 using Cursed.geom;
 

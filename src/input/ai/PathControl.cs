@@ -129,9 +129,9 @@ namespace Cursed.input.ai {
             TCoord passOn = ret;
             // With probability epsilon (0.1 by default) a random neighbour is passed on instead,
             // so untried tiles still get scored.
-            if (game.Random.NextDouble() < epsilon) {
-                passOn.x = tc.x + game.Random.Next(-1, 2);
-                passOn.y = tc.y + game.Random.Next(-1, 2);
+            if (CursedGame.Random.NextDouble() < epsilon) {
+                passOn.x = tc.x + CursedGame.Random.Next(-1, 2);
+                passOn.y = tc.y + CursedGame.Random.Next(-1, 2);
             }
             
             // A random offset of (0,0) would keep the walk in place, so the greedy choice is used

@@ -2,12 +2,10 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Cursed.gob.mob.kob;
-using Cursed.gob.kob;
 using Cursed.gob;
 using Cursed.geom;
 using Cursed.gob.mob;
 using Cursed.gob.tile;
-using Cursed.utils;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Cursed.input.ai {

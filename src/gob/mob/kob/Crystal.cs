@@ -4,7 +4,6 @@ using Cursed.view.renders;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Cursed.geom;
-using Cursed.text;
 
 namespace Cursed.gob.mob.kob
 {

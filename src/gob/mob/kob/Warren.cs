@@ -1,9 +1,7 @@
-using Cursed.gob.item;
 using Cursed.gob.tile;
 using Cursed.geom;
 using Cursed.view;
 using Microsoft.Xna.Framework;
-using Cursed.gob.mob.kob.warren;
 
 namespace Cursed.gob.mob.kob
 {
