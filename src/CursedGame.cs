@@ -489,6 +489,7 @@ namespace Cursed {
             {
                 label.Draw(spriteBatch);
             }
+            hud.Draw(spriteBatch);
             float alpha;
             Color c;
             Rectangle r;

@@ -415,6 +415,28 @@ namespace Cursed.col
             }
         }
 
+        /// <summary>
+        /// Mobs go to AddMob and tiles to AddTile; other gobs are ignored.
+        /// </summary>
+        public virtual void AddGob(Gob gob)
+        {
+            if (gob is Mob)
+                AddMob((Mob)gob);
+            else if (gob is Tile)
+                AddTile((Tile)gob);
+        }
+
+        /// <summary>
+        /// Mobs go to RemoveMob and tiles to RemoveTile; other gobs are ignored.
+        /// </summary>
+        public virtual void RemoveGob(Gob gob)
+        {
+            if (gob is Mob)
+                RemoveMob((Mob)gob);
+            else if (gob is Tile)
+                RemoveTile((Tile)gob);
+        }
+
         public virtual void AddMob(Mob mob)
         {
             mobs.Add(mob);

@@ -53,9 +53,9 @@ namespace Cursed.col {
             if (shape is Rect) {
                 Rect rect = (shape as Rect);
                 PolygonShape polyShape = new PolygonShape();
-                // Height and center are scaled but width is not, so a mob with scale 2 and a 1x1
-                // rect gets a 0.5 half-width and a 1 half-height.
-                polyShape.SetAsBox(rect.Width/2, rect.Height*scale/2, rect.Center*scale, 0);
+                // Width, height and center are scaled, so a mob with scale 2 and a 1x1 rect gets
+                // a 1 half-width and a 1 half-height.
+                polyShape.SetAsBox(rect.Width*scale/2, rect.Height*scale/2, rect.Center*scale, 0);
                 // Zeroes the centroid so mass sits at the body origin, not at the offset center.
                 polyShape._centroid = new Vector2();
                 fixtureDef.shape = polyShape;

@@ -149,9 +149,9 @@ namespace Cursed.geom
             // The order is scale, then rotate, then translate. Components at their identity value
             // are skipped.
             if (scale != 1) group.Children.Add(new ScaleTransform(scale, scale));
-            // Rotation is multiplied by 180 to get degrees, so a rotation of 1 means half a turn.
-            // For example, 0.5 gives 90°.
-            if (rotation != 0) group.Children.Add(new RotateTransform(180f * rotation));
+            // Rotation is in radians and RotateTransform takes degrees, so a rotation of π means
+            // half a turn. For example, π/2 gives 90°.
+            if (rotation != 0) group.Children.Add(new RotateTransform(rotation * 180 / Math.PI));
             if (translation != Vector2.Zero) group.Children.Add(new TranslateTransform(translation.X, translation.Y));
 
             geom.Transform = group;

@@ -9,5 +9,10 @@ namespace Cursed.gob.tile
         {
 
         }
+
+        public override Gob Create(CursedGame game)
+        {
+            return new DemonSpawn(game, this);
+        }
     }
 }

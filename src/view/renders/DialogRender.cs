@@ -191,6 +191,14 @@ namespace Cursed.view.renders
             info.Size = font.MeasureString(oo);
         }
 
+        /// <summary>
+        /// Unscaled size of the text in the message font, in the units format() stores in Size.
+        /// </summary>
+        public Vector2 MeasureString(string text)
+        {
+            return font.MeasureString(text);
+        }
+
         private string replace(string line)
         {
             // Tags are swapped for the labels of the device in use when the text is formatted.

@@ -97,6 +97,9 @@ namespace Cursed.gob.mob.kob
 				CursedGame.AddController(mouseTrailController);
 				mouseTrailController.Push(this);
 				
+				gestureController = new MouseGestureController(CursedGame.Camera, CursedGame.Window);
+				CursedGame.AddController(gestureController);
+				gestureController.Push(this);
 				
 				spaceControl = new SpaceControl();
 				CursedGame.AddController(spaceControl);
@@ -516,6 +519,7 @@ namespace Cursed.gob.mob.kob
 			CursedGame.RemoveController(gestureController);
 			CursedGame.RemoveController(evilDruidControl);
 			CursedGame.RemoveController(spaceControl);
+			CursedGame.RemoveController(padController);
 			
 			CursedGame.RemoveGob(wand);
 			
