@@ -156,9 +156,9 @@ namespace Cursed.gob.mob.kob
 		public override void Update (GameTime gameTime)
 		{
 			// The familiar is summoned on the first tick with nonzero elapsed time, not during
-			// Load; that summon costs 0.75 mana, so mana can go below zero until the clamp at the
-			// end.
-			if(familiar == null && gameTime.ElapsedGameTime.Milliseconds != 0)
+			// Load, and not again once it is dismissed (WhichFamiliar -1); that summon costs 0.75
+			// mana, so mana can go below zero until the clamp at the end.
+			if(familiar == null && DruidInfo.WhichFamiliar != -1 && gameTime.ElapsedGameTime.Milliseconds != 0)
 			{
 				SummonFamiliar(0);
 			}
