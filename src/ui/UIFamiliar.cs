@@ -19,6 +19,7 @@ namespace Cursed.ui {
             // Set before base.Load, which reads HasHands to decide on hand renders.
             HasHands = false;
             base.Load();
+            shape = new Cursed.geom.Circle(Vector2.Zero, .5f);
             WandInfo wandInfo = new WandInfo();
             wand = (Wand)wandInfo.Create(CursedGame);
             CursedGame.AddGob(wand);

@@ -119,8 +119,6 @@ namespace Cursed.gob.tile
 
         protected virtual void spawnCreature()
         {
-            // The preset info is used as returned; if it is a shared instance, setting Loc
-            // here changes that shared data.
             GobInfo info = GobInfo.getPresetInfo(this.SpawnInfo.InfoPreset);
             info.Loc = this.GobInfo.Loc; // The spawn point gets the loc data
             Gob g = info.Create(this.CursedGame);
