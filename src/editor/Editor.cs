@@ -52,7 +52,7 @@ namespace Cursed.editor
             get { return GobInfo.Loc; }
             set { value.X = (int)value.X;
             value.Y = (int)value.Y;
-            GobInfo.Loc = value; }
+            GobInfo.Loc = value; updateTransform(); }
         }
 
     }
@@ -284,9 +284,9 @@ namespace Cursed.editor
 
                     if(mInfo.Type == MouseType.Defensive)
                     {
-                        // Zoom is exponential in vertical drag: 20 units of delta.Y multiplies the
+                        // Zoom is exponential in vertical drag: 20 units of drag multiplies the
                         // starting zoom by e, clamped to 0.05..2.
-                        float max = zoomStart * (float) Math.Exp( 0.05 * delta.Y);
+                        float max = zoomStart * (float) Math.Exp( 0.05 * (delta.Y - loc.Y));
                         if (max < 0.05f) max = 0.05f;
                         if (max > 2f) max = 2f;
                         camera.Zoom = max;

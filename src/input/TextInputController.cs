@@ -99,6 +99,7 @@ namespace Cursed.input {
                             if (key == Keys.OemPeriod) c = '.';
                             else if (key == Keys.OemPlus) c = '=';
                             else if (key == Keys.OemMinus) c = '-';
+                            else if (key == Keys.OemSemicolon) c = ';';
                             else {
                                 // Key codes for letters and digits match their upper-case ASCII
                                 // characters, so the cast gives the character directly.

@@ -17,10 +17,14 @@ namespace Cursed.sound
             sounds.Add(s);
         }
 
+        /// <summary>
+        /// Stops only sounds it started: callers stop before every play, and a VariableSound has
+        /// no instance before its first play.
+        /// </summary>
         internal void removeSound(Sound s)
         {
-            s.stopSound();
-            sounds.Remove(s);
+            if (sounds.Remove(s))
+                s.stopSound();
         }
     }
 }

@@ -27,6 +27,8 @@ namespace Cursed.ui
 
     public class UINewGameTile : Exit
     {
+        private bool warped;
+
         public UINewGameTile(CursedGame game, UINewGameTileInfo info)
             : base(game, info)
         {
@@ -36,12 +38,14 @@ namespace Cursed.ui
 
         public override void Update(Microsoft.Xna.Framework.GameTime gameTime)
         {
-            // The first familiar found touching the tile creates a new player druid and warps. The
+            // The first familiar found touching the tile creates a new player druid and warps, only
+            // once: LoadLevel restarts the fade-out, so a warp every frame would never load. The
             // method then returns, so the base Exit update does not run during that frame.
             foreach (Gob gob in TouchedGobs)
             {
-                if (gob is UIFamiliar)
+                if (gob is UIFamiliar && !warped)
                 {
+                    warped = true;
                     DruidInfo info = new DruidInfo();
                     info.IsPlayer = true;
                     // The player has to be created before doWarp, because loading the level

@@ -67,6 +67,7 @@ namespace Microsoft.Xna.Framework.Input
         F1 = 112, F2 = 113, F3 = 114, F4 = 115, F5 = 116, F6 = 117, F7 = 118, F8 = 119, F9 = 120, F10 = 121,
         F11 = 122, F12 = 123,
         LeftShift = 160,
+        OemSemicolon = 186,
         OemPlus = 187,
         OemMinus = 189,
         OemPeriod = 190,
