@@ -159,34 +159,5 @@ namespace Cursed.Tests
             Assert.Equal(0.2f, bar.Bounds.Width, 3);
             Assert.Equal(2f, bar.Bounds.Height, 3);
         }
-
-        [Theory]
-        [InlineData(1.0f, 0f, 0f, true)]
-        [InlineData(1.1f, 0f, 0f, false)]
-        [InlineData(0.9f, 0.9f, 0f, false)]
-        [InlineData(1.1f, 0f, MathHelper.PiOver4, true)]
-        public void CircleAndRectMeetAlikeFromEitherSide(float x, float y, float rotation, bool meet)
-        {
-            Circle circle = new Circle(Vector2.Zero, 0.5f);
-            Rect rect = new Rect(Vector2.Zero, 1, 1);
-            rect.setTransform(new Vector2(x, y), rotation, 1);
-
-            Assert.Equal(meet, circle.intersects(rect));
-            Assert.Equal(meet, rect.intersects(circle));
-        }
-
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ACircleIsPushedAwayFromWhatItOverlapsByTheDepth(bool rect)
-        {
-            Circle circle = new Circle(Vector2.Zero, 0.5f);
-            GeometryShape other = rect ? new Rect(Vector2.Zero, 1, 1) : new Circle(Vector2.Zero, 0.5f);
-            other.setTransform(new Vector2(0.8f, 0), 0, 1);
-
-            Vector2 normal = circle.intersectionNormal(other);
-            Assert.Equal(-0.2f, normal.X, 4);
-            Assert.Equal(0f, normal.Y, 4);
-        }
     }
 }

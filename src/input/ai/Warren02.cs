@@ -56,7 +56,7 @@ namespace Cursed.input.ai {
                     mainEntrance = true;
                     string dialog = "The Door is blocked!";
                     dialog += ";What is going on around here!?...";
-                    dialog += ":Evil spirits, all this blood...and now this!";
+                    dialog += ";Evil spirits, all this blood...and now this!";
                     dialog += ";It must have been one of the elders...";
                     dialog += ";But why?";
                     dialog += ";It could have been any of them...";
