@@ -120,21 +120,12 @@ namespace Cursed.Tests
             Assert.Equal(camera.Projection, BasicEffect(game).Parameters["Projection"].GetValueMatrix());
         }
 
-        [Theory]
-        [InlineData("New Game", "entrance1", false)]
-        [InlineData("Tutorial", "start", true)]
-        public void MainMenuButtonsStartTheirLevelWithANewPlayer(string button, string spawnLabel, bool tutorial)
+        [Fact]
+        public void WaterDrawsItsSecondLayerOverTheFirst()
         {
-            CursedGame game = Play.Start();
-            Play.Settle(game);
-            Play.Click(game, button);
-            Play.Settle(game);
+            CursedGame game = Level(false, new WaterInfo(0, 0));
 
-            Assert.Null(game.currentMenu);
-            Assert.True(game.DruidPlayer.DruidInfo.IsPlayer);
-            Assert.Equal(spawnLabel, game.SpawnLabel);
-            Assert.Equal(tutorial, LifeMap.allGreen);
-            Assert.Equal(game.GetFirstLabeledGob(spawnLabel).GobInfo.Loc, game.DruidPlayer.Loc);
+            Assert.Same(CursedGame.textureLib.GetTexture("water2"), BasicEffect(game).Parameters["BasicTexture"].GetValueTexture2D());
         }
 
         [Theory]

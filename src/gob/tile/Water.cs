@@ -62,9 +62,10 @@ namespace Cursed.gob.tile
             aquaWall.Water = this;
 
             base.Load();
-            // The second preset is fetched after base.Load(), and its transform is refreshed
-            // before each base update.
+            // The second preset is fetched after base.Load(), so it is drawn over the first, and
+            // its transform is refreshed before each base update.
             renderInfo2 = RenderPresets.GetPreset(WaterInfo.Preset2);
+            addRender(renderInfo2.Render, renderInfo2);
         }
 
         public override void Update(Microsoft.Xna.Framework.GameTime gameTime)
