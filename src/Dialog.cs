@@ -5,8 +5,8 @@ namespace Cursed
     internal class Dialog
     {
         /// <summary>
-        /// Only scene 1 is mapped; any other number, including 0 or a negative, returns null, so
-        /// callers must check before use.
+        /// Scenes 1 to 5; any other number, including 0 or a negative, returns null, so callers
+        /// must check before use.
         /// </summary>
         public static List<Line> getScene(int scene)
         {
@@ -14,6 +14,14 @@ namespace Cursed
             {
                 case 1:
                     return Scene1();
+                case 2:
+                    return Scene2();
+                case 3:
+                    return Scene3();
+                case 4:
+                    return Scene4();
+                case 5:
+                    return Scene5();
             }
 
             return null;
