@@ -44,15 +44,6 @@ namespace Cursed.Tests
             return game;
         }
 
-        private static CursedGame NewGame()
-        {
-            CursedGame game = Play.Start();
-            Play.Settle(game);
-            Play.Click(game, "New Game");
-            Play.Settle(game);
-            return game;
-        }
-
         private static bool RunReturns(CursedGame game)
         {
             Exception error = null;
@@ -133,7 +124,7 @@ namespace Cursed.Tests
         [InlineData(true, "Quit Game")]
         public void QuitEndsRun(bool fromPauseMenu, string button)
         {
-            CursedGame game = fromPauseMenu ? NewGame() : Play.Start();
+            CursedGame game = fromPauseMenu ? Play.StartWith("New Game") : Play.Start();
             Play.Settle(game);
             if (fromPauseMenu) Play.Press(game, Keys.P);
             Play.Click(game, button);
@@ -161,7 +152,7 @@ namespace Cursed.Tests
         [InlineData(Keys.Escape)]
         public void PausingStopsGameTimeAndShowsThePauseMenu(Keys key)
         {
-            CursedGame game = NewGame();
+            CursedGame game = Play.StartWith("New Game");
             Druid druid = game.DruidPlayer;
             druid.DruidInfo.CurrentMana = 0.5f;
             Play.Press(game, key);
@@ -181,7 +172,7 @@ namespace Cursed.Tests
         [Fact]
         public void RestartLevelPutsThePlayerBackAtTheEntrance()
         {
-            CursedGame game = NewGame();
+            CursedGame game = Play.StartWith("New Game");
             Vector2 entrance = game.GetFirstLabeledGob("entrance1").GobInfo.Loc;
             game.DruidPlayer.GobInfo.Loc = new Vector2(3, 3);
             Play.Press(game, Keys.P);
@@ -196,7 +187,7 @@ namespace Cursed.Tests
         [Fact]
         public void MainMenuFromThePauseMenuShowsTheMainMenuWhichCannotBePaused()
         {
-            CursedGame game = NewGame();
+            CursedGame game = Play.StartWith("New Game");
             Play.Press(game, Keys.Escape);
             Play.Click(game, "Main Menu");
             Play.Settle(game);
@@ -265,7 +256,7 @@ namespace Cursed.Tests
         [Fact]
         public void TheHudBarsFollowThePlayersManaAndHealth()
         {
-            CursedGame game = NewGame();
+            CursedGame game = Play.StartWith("New Game");
             Druid druid = game.DruidPlayer;
             druid.DruidInfo.CurrentMana = 1;
             Play.Mouse(600, 375, left: true);

@@ -240,10 +240,9 @@ namespace Cursed.Tests
 
         static CursedGame Open(string level)
         {
-            CursedGame game = Play.Start();
-            Play.Settle(game);
-            if (level != "tutorial") Play.Load(game, level);
-            else { Play.Click(game, "Tutorial"); Play.Settle(game); }
+            CursedGame game;
+            if (level == "tutorial") game = Play.StartWith("Tutorial");
+            else { game = Play.Start(); Play.Settle(game); Play.Load(game, level); }
             Play.Press(game, Keys.LeftShift, Keys.OemTilde);
             return game;
         }
@@ -261,9 +260,7 @@ namespace Cursed.Tests
         /// <summary>Moves the mouse to this world point and steps a frame.</summary>
         static void At(CursedGame game, float x, float y, bool left = false, bool right = false)
         {
-            ICamera c = game.Camera;
-            Play.Mouse((int)Math.Round(500 + (x - c.Position.X) * 1000 / c.ViewWidth),
-                (int)Math.Round(375 - (y - c.Position.Y) * 750 / c.ViewHeight), left, right);
+            Play.MouseAt(game, new Vector2(x, y), left, right);
             Play.Frames(game, 1);
         }
 

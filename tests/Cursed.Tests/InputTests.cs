@@ -12,15 +12,7 @@ namespace Cursed.Tests
 {
     public class InputTests
     {
-        /// <summary>The tutorial room: floor from -3 to 3 walled in, the player at the origin with its familiar.</summary>
-        static CursedGame Tutorial()
-        {
-            CursedGame game = Play.Start();
-            Play.Settle(game);
-            Play.Click(game, "Tutorial");
-            Play.Settle(game);
-            return game;
-        }
+        // Each test starts in the tutorial room: floor from -3 to 3 walled in, the player at the origin with its familiar.
 
         static T Add<T>(CursedGame game, GobInfo info) where T : Gob
         {
@@ -29,17 +21,11 @@ namespace Cursed.Tests
             return (T)gob;
         }
 
-        static void MouseAt(CursedGame game, Vector2 world, bool left = false, bool right = false)
-        {
-            Vector2 offset = (world - game.Camera.Position) * (1000 / game.Camera.ViewWidth);
-            Play.Mouse((int)(500 + offset.X), (int)(375 - offset.Y), left, right);
-        }
-
         static void ClickAt(CursedGame game, Vector2 world, bool right)
         {
-            MouseAt(game, world, !right, right);
+            Play.MouseAt(game, world, !right, right);
             Play.Frames(game, 1);
-            MouseAt(game, world);
+            Play.MouseAt(game, world);
             Play.Frames(game, 2);
         }
 
@@ -47,10 +33,10 @@ namespace Cursed.Tests
         {
             for (int i = 0; i < 4; i++)
             {
-                MouseAt(game, new Vector2(-1, 1) + way * i * .5f, !right, right);
+                Play.MouseAt(game, new Vector2(-1, 1) + way * i * .5f, !right, right);
                 Play.Frames(game, 1);
             }
-            MouseAt(game, new Vector2(-1, 1) + way * 1.5f);
+            Play.MouseAt(game, new Vector2(-1, 1) + way * 1.5f);
             Play.Frames(game, 1);
         }
 
@@ -64,7 +50,7 @@ namespace Cursed.Tests
         [InlineData(true)]
         public void TheLeftButtonCastsLifeAndTheRightButtonWoodAtTheMouse(bool right)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             Druid druid = game.DruidPlayer;
             float mana = druid.DruidInfo.CurrentMana;
             Vector2 target = new Vector2(2, 1);
@@ -83,7 +69,7 @@ namespace Cursed.Tests
         [InlineData(false, false, 0f)]
         public void NothingIsCastUnderSpaceOrWithoutMana(bool right, bool space, float mana)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             game.DruidPlayer.DruidInfo.CurrentMana = mana;
             if (space) Play.Keys(Keys.Space);
 
@@ -99,7 +85,7 @@ namespace Cursed.Tests
         [InlineData(true, 1f, true)]
         public void SpaceOrTheAButtonTeleportsTheFamiliarIfManaAllows(bool pad, float mana, bool teleports)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             Druid druid = game.DruidPlayer;
             Familiar familiar = druid.Familiar;
             familiar.GobInfo.Loc = new Vector2(3, 3);
@@ -120,7 +106,7 @@ namespace Cursed.Tests
         [Fact]
         public void TheLeftStickMovesTheDruid()
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             GamePad.SetState(new GamePadState(new Vector2(1, 0), Vector2.Zero, 0, 0));
 
             Play.Frames(game, 20);
@@ -132,7 +118,7 @@ namespace Cursed.Tests
         [Fact]
         public void ARightwardStrokeDismissesTheFamiliarWithTheRightButtonAndSummonsWithTheLeft()
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             Druid druid = game.DruidPlayer;
 
             Stroke(game, true, Vector2.UnitX);
@@ -150,7 +136,7 @@ namespace Cursed.Tests
         [InlineData(0, 1)]
         public void OnlyARightwardStrokeDismissesTheFamiliar(float x, float y)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             Familiar familiar = game.DruidPlayer.Familiar;
 
             Stroke(game, true, new Vector2(x, y));
@@ -161,7 +147,7 @@ namespace Cursed.Tests
         [Fact]
         public void TheFamiliarGoesAfterCastLife()
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             Vector2 life = new Vector2(2.5f, 2.5f);
 
             ClickAt(game, life, false);
@@ -175,7 +161,7 @@ namespace Cursed.Tests
         [InlineData(0f, false)]
         public void TheFamiliarBitesOnlyADemonBroughtToLife(float energy, bool bitten)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             Demon demon = Add<Demon>(game, new DemonInfo { Loc = new Vector2(2.5f, -2.5f), Energy = energy, ViewRange = 0 });
 
             Play.Frames(game, 60);
@@ -188,7 +174,7 @@ namespace Cursed.Tests
         [InlineData(3f, false)]
         public void ADemonClosesInOnADruidItSeesAndHurtsIt(float xy, bool sees)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             Druid druid = game.DruidPlayer;
             // In a corner, so a demon in the far corner sees neither the druid nor its familiar.
             druid.GobInfo.Loc = druid.Familiar.GobInfo.Loc = new Vector2(-3, -3);
@@ -204,7 +190,7 @@ namespace Cursed.Tests
         [Fact]
         public void ACraniumRatClosesInOnADruidThatAnotherRatSees()
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             Druid druid = game.DruidPlayer;
             druid.GobInfo.Loc = druid.Familiar.GobInfo.Loc = new Vector2(-3, -3);
             Add<CraniumRat>(game, new CraniumRatInfo { Loc = new Vector2(-2, -2) });
@@ -222,7 +208,7 @@ namespace Cursed.Tests
         [InlineData(0f, 0f, false, false)]
         public void AnEvilDruidCastsLifeAtThePlayerOrWoodAtItsFamiliarIfItHasMana(float playerEnergy, float mana, bool life, bool wood)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             game.DruidPlayer.KobInfo.Energy = playerEnergy;
             Druid evil = Add<Druid>(game, new DruidInfo { Loc = new Vector2(2, 2), CurrentMana = mana });
 
@@ -238,7 +224,7 @@ namespace Cursed.Tests
         [InlineData(true)]
         public void ATriggeredSpawnAddsOneDemon(bool demonSpawn)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             SpawnInfo spawn = demonSpawn ? new DemonSpawnInfo(2, 2) { InfoPreset = "" } : new SpawnInfo(2, 2);
             spawn.Label = "pit";
             Add<Spawn>(game, spawn);
@@ -257,7 +243,7 @@ namespace Cursed.Tests
         [InlineData(3, "wrongway", "RUN!")]
         public void AWarrenSaysWhatTheScriptItsInfoPicksSays(int which, string zone, string line)
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             foreach (string label in new[] { "seemonster", "hidecloset", "level2", "doorRoom", "mainEntrance", "level3", "level3exit", "wrongway" })
                 Add<TriggerZone>(game, new TriggerZoneInfo { Label = label, Loc = label == zone ? new Vector2(2, 0) : new Vector2(-3, -3) });
             Add<Warren>(game, new WarrenInfo { Which = which, Loc = new Vector2(2, 0) });
@@ -270,7 +256,7 @@ namespace Cursed.Tests
         [Fact]
         public void WarrenZeroShowsEachStickerUntilItsLessonIsDone()
         {
-            CursedGame game = Tutorial();
+            CursedGame game = Play.StartWith("Tutorial");
             // Without a familiar, so the summon lesson waits; then until the stroke's wood is gone.
             Stroke(game, true, Vector2.UnitX);
             Play.Frames(game, 100);

@@ -21,14 +21,6 @@ namespace Cursed.Tests
             return game;
         }
 
-        private static CursedGame newGame()
-        {
-            CursedGame game = startMenu();
-            Play.Click(game, "New Game");
-            Play.Settle(game);
-            return game;
-        }
-
         private static Vector2 entrance(CursedGame game, string label)
         {
             return game.GetLabeledGobs(label).OfType<Entrance>().Single().GobInfo.Loc;
@@ -37,7 +29,7 @@ namespace Cursed.Tests
         [Fact]
         public void NewGameLoadsNewIslandsWithThePlayerAtEntrance1()
         {
-            CursedGame game = newGame();
+            CursedGame game = Play.StartWith("New Game");
 
             Assert.Null(game.currentMenu);
             Assert.Contains(game.Gobs, g => g is Exit && ((Exit)g).ExitInfo.Level == "final");
@@ -63,7 +55,7 @@ namespace Cursed.Tests
         [Fact]
         public void WalkingOntoTheExitLoadsItsLevelKeepingThePlayer()
         {
-            CursedGame game = newGame();
+            CursedGame game = Play.StartWith("New Game");
             DruidInfo player = game.DruidPlayer.DruidInfo;
 
             Play.Keys(Keys.W);
@@ -118,7 +110,7 @@ namespace Cursed.Tests
         [Fact]
         public void AMissingLevelFallsBackToTheStartScreenGobs()
         {
-            CursedGame game = newGame();
+            CursedGame game = Play.StartWith("New Game");
             StringWriter output = new StringWriter();
             TextWriter standard = System.Console.Out;
             System.Console.SetOut(output);
@@ -141,7 +133,7 @@ namespace Cursed.Tests
         [InlineData("final", null)]
         public void WhenThePlayerDiesTheLevelReloadsOrFinalGoesToTheMainMenu(string level, string spawn)
         {
-            CursedGame game = newGame();
+            CursedGame game = Play.StartWith("New Game");
             Play.Load(game, level);
             Gob oldTile = game.Gobs.OfType<Tile>().First();
             game.DruidPlayer.GobInfo.Loc = new Vector2(2, 2);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -30,6 +31,16 @@ namespace Cursed.Tests
             for (int i = 0; i < n; i++) game.Tick();
         }
 
+        /// <summary>Starts the game, waits for the main menu and clicks this button on it.</summary>
+        public static CursedGame StartWith(string button)
+        {
+            CursedGame game = Start();
+            Settle(game);
+            Click(game, button);
+            Settle(game);
+            return game;
+        }
+
         /// <summary>Holds these keys (and only these) from now on.</summary>
         public static void Keys(params Keys[] keys)
         {
@@ -40,6 +51,14 @@ namespace Cursed.Tests
         {
             Microsoft.Xna.Framework.Input.Mouse.SetState(new MouseState(x, y,
                 left ? ButtonState.Pressed : ButtonState.Released, right ? ButtonState.Pressed : ButtonState.Released));
+        }
+
+        /// <summary>Puts the mouse over this world point, where the camera shows it now.</summary>
+        public static void MouseAt(CursedGame game, Vector2 world, bool left = false, bool right = false)
+        {
+            ICamera c = game.Camera;
+            Mouse((int)Math.Round(500 + (world.X - c.Position.X) * 1000 / c.ViewWidth),
+                (int)Math.Round(375 - (world.Y - c.Position.Y) * 750 / c.ViewHeight), left, right);
         }
 
         public static void Release()
