@@ -9,8 +9,8 @@ namespace Cursed.input
     /// <summary>
     /// Reads the first gamepad. While it is connected the target gets a GamePadInfo (left stick,
     /// A press) and a MouseCursorInfo that the right stick pushes up to Const.MouseSpeed away from
-    /// the target; a held trigger clicks it, right for life and left for wood. Mouse clicks are
-    /// the mouse controllers' alone.
+    /// the target; a held trigger clicks it, right for life and left for wood, and letting go ends
+    /// the cast. Mouse clicks are the mouse controllers' alone.
     /// </summary>
     public class GamePadController : Controller
     {
@@ -21,6 +21,7 @@ namespace Cursed.input
 
         ICamera camera;
         bool aDown = false;
+        bool triggerDown = false;
 
         public GamePadController(ICamera camera, GameWindow window)
         {
@@ -40,6 +41,11 @@ namespace Cursed.input
             padInfo.A = a && !aDown;
             aDown = a;
             Target.control(padInfo);
+
+            // Letting go of both triggers ends the cast, as a finished mouse trail does.
+            bool trigger = state.Triggers.Right > Const.TriggerThreshold || state.Triggers.Left > Const.TriggerThreshold;
+            if (triggerDown && !trigger) Target.control(new MouseTrailInfo { Finished = true });
+            triggerDown = trigger;
 
             // Both stick and world have Y up. As with the mouse, a cursor off the camera is not sent.
             MouseCursorInfo cursorInfo = new MouseCursorInfo();

@@ -341,11 +341,6 @@ namespace Microsoft.Xna.Framework.Graphics
             return (Matrix)value;
         }
 
-        public Vector3 GetValueVector3()
-        {
-            return (Vector3)value;
-        }
-
         public Texture2D GetValueTexture2D()
         {
             return (Texture2D)value;

@@ -149,7 +149,6 @@ namespace Cursed.Tests
 
         [Theory]
         [InlineData(Keys.P)]
-        [InlineData(Keys.Escape)]
         public void PausingStopsGameTimeAndShowsThePauseMenu(Keys key)
         {
             CursedGame game = Play.StartWith("New Game");

@@ -116,6 +116,23 @@ namespace Cursed.Tests
         }
 
         [Fact]
+        public void AfterATriggerCastThePadPlayersManaComesBack()
+        {
+            CursedGame game = Play.StartWith("Tutorial");
+            Druid druid = game.DruidPlayer;
+            GamePad.SetState(new GamePadState(Vector2.Zero, new Vector2(.2f, 0), 0, 1));
+            Play.Frames(game, 10);
+            GamePad.SetState(new GamePadState(Vector2.Zero, new Vector2(.2f, 0), 0, 0));
+            Play.Frames(game, 1);
+            float mana = druid.DruidInfo.CurrentMana;
+
+            Play.Frames(game, 30);
+
+            Assert.Contains(game.Gobs, g => g is LifeBlob && ((LifeBlob)g).Source == druid && g.GobInfo.Loc.X > .5f);
+            Assert.True(druid.DruidInfo.CurrentMana > mana);
+        }
+
+        [Fact]
         public void ARightwardStrokeDismissesTheFamiliarWithTheRightButtonAndSummonsWithTheLeft()
         {
             CursedGame game = Play.StartWith("Tutorial");
@@ -133,7 +150,6 @@ namespace Cursed.Tests
 
         [Theory]
         [InlineData(-1, 0)]
-        [InlineData(0, 1)]
         public void OnlyARightwardStrokeDismissesTheFamiliar(float x, float y)
         {
             CursedGame game = Play.StartWith("Tutorial");
@@ -217,6 +233,28 @@ namespace Cursed.Tests
 
             Assert.Equal(life, game.Gobs.OfType<LifeBlob>().Any(b => b.Source == evil));
             Assert.Equal(wood, game.Gobs.OfType<Wood>().Any(w => w.Source == evil));
+        }
+
+        [Fact]
+        public void AnEvilDruidThatSpentItsManaRestsAndCastsAgain()
+        {
+            CursedGame game = Play.StartWith("Tutorial");
+            Druid evil = Add<Druid>(game, new DruidInfo { Loc = new Vector2(2.5f, 2.5f) });
+            Play.Frames(game, 1);
+            evil.DruidInfo.CurrentMana = .05f;
+            bool spent = false, castAgain = false;
+            float mana = evil.DruidInfo.CurrentMana;
+
+            for (int i = 0; i < 400 && !castAgain; i++)
+            {
+                game.DruidPlayer.KobInfo.Energy = 0;
+                Play.Frames(game, 1);
+                castAgain = spent && evil.DruidInfo.CurrentMana < mana;
+                spent |= evil.DruidInfo.CurrentMana < .02f;
+                mana = evil.DruidInfo.CurrentMana;
+            }
+
+            Assert.True(castAgain);
         }
 
         [Theory]

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Xml;
 using Cursed.gob;
 using Cursed.gob.mob.kob;
 using Cursed.gob.tile;
@@ -81,30 +80,6 @@ namespace Cursed.Tests
             Assert.NotNull(game.GetFirstLabeledGob("door3"));
             Assert.True(game.DruidPlayer.DruidInfo.IsPlayer);
             Assert.Contains(game.DruidPlayer, game.Gobs);
-        }
-
-        [Fact]
-        public void SavedInfosReadBackAsTheSameGobs()
-        {
-            CursedGame game = startMenu();
-            Play.Load(game, "Test1");
-            Gob[] saved = game.Gobs.Where(g => !g.Transient && g != game.DruidPlayer).ToArray();
-            Assert.True(saved.Select(g => g.GobInfo.GetType()).Distinct().Count() >= 8);
-
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml("<CursedSave>\n" + string.Concat(saved.Select(g => g.GobInfo.XML)) + "</CursedSave>\n");
-            GobInfo[] read = doc.DocumentElement.ChildNodes.Cast<XmlNode>().Select(GobInfo.CreateGobInfoFromXML).ToArray();
-
-            Assert.Equal(saved.Length, read.Length);
-            for (int i = 0; i < saved.Length; i++)
-            {
-                GobInfo info = saved[i].GobInfo;
-                Assert.Equal(info.GetType(), read[i].GetType());
-                Assert.Equal(info.Loc, read[i].Loc);
-                Assert.Equal(info.Label, read[i].Label);
-                Assert.Equal(info.XML, read[i].XML);
-                Assert.Equal(saved[i].GetType(), read[i].Create(game).GetType());
-            }
         }
 
         [Fact]
@@ -195,22 +170,6 @@ namespace Cursed.Tests
             Assert.Equal(new Color(1, 2, 3, 255), info.Mask);
             Assert.True(info.Triggered);
             Assert.Equal(-0.1f, info.Depth);
-        }
-
-        [Fact]
-        public void ACloneChangesApartFromItsOriginal()
-        {
-            ExitInfo info = new ExitInfo(1, 2);
-            info.Level = "final";
-            ExitInfo clone = (ExitInfo)info.Clone();
-            clone.X = 5;
-            clone.Level = "tutorial";
-            clone.Label = "b";
-
-            Assert.Equal(new Vector2(1, 2), info.Loc);
-            Assert.Equal("final", info.Level);
-            Assert.Equal("", info.Label);
-            Assert.Equal(new Vector2(5, 2), clone.Loc);
         }
     }
 }

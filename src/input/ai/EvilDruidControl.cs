@@ -7,7 +7,7 @@ namespace Cursed.input.ai
 {
     /// <summary>
     /// Controls a non-player druid: attacks the player druid while it has no energy, otherwise
-    /// defends against the player's familiar, and stops when its own mana is spent.
+    /// defends against the player's familiar, and rests when its mana is too low to cast.
     /// </summary>
     public class EvilDruidControl : Controller
     {
@@ -28,9 +28,9 @@ namespace Cursed.input.ai
         {
             Druid playerDruid = null;
             Familiar playerFam = null;
-            // Hysteresis: once mana hits zero the druid rests until it regains half its maximum,
-            // so it does not flicker between resting and casting.
-            if (druid.DruidInfo.CurrentMana <= 0)
+            // Hysteresis: once mana is too low for a cast the druid rests until it regains half its
+            // maximum, so it does not flicker between resting and casting.
+            if (druid.DruidInfo.CurrentMana < .02f)
                 resting = true;
             if (druid.DruidInfo.CurrentMana >= druid.DruidInfo.MaxMana * 0.5f)
                 resting = false;
