@@ -85,7 +85,7 @@ namespace Cursed
 		/// Opaque black; the byte constructor without alpha leaves it at full alpha.
 		/// </summary>
 		public static Color Black = new Color((byte)0, (byte)0, (byte)0);
-		public static Color Gray = new Color(0.5f, 0.5f, 0.2f);
+		public static Color Gray = new Color(0.5f, 0.5f, 0.5f);
 		public static Color Blue = new Color((byte)1, (byte)62, (byte)79);
 		/// <summary>
 		/// Same hue as Blue with alpha 60 of 255, roughly a quarter opacity.

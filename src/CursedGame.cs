@@ -1148,7 +1148,7 @@ namespace Cursed {
                 // Falls back to hash codes so two different gobs at equal depth and Y still
                 // compare unequal; SortedList.Add throws on a key that compares as 0, so a hash
                 // collision here would throw in Draw.
-                return g1.GetHashCode() - g2.GetHashCode();
+                return g1.GetHashCode().CompareTo(g2.GetHashCode());
             }
         }
     }

@@ -47,10 +47,9 @@ namespace Cursed
 
         private float exp(float f)
         {
-            // Truncates f to a whole number before scaling by -10, so only whole multiples of -1
-            // are looked up. For f = -2.7, i = 20, which gives exp(-2). Values out of range use
-            // Math.Exp.
-            int i = ((int)f) * -10;
+            // Scales f by -10 before truncating, so f is looked up cut to tenths. For
+            // f = -2.75, i = 27, which gives exp(-2.7). Values out of range use Math.Exp.
+            int i = (int)(f * -10);
             if (i < 0 || i >= ExpTableSize)
             {
                 return (float)Math.Exp(f);
@@ -63,13 +62,13 @@ namespace Cursed
 		}
 
 		/// <summary>
-		/// Maps a world position to the nearest lower cell; positions outside the bounds give
-		/// out-of-range cells, which read as 0.
+		/// Maps a world position to its cell, counting from MaxX and MaxY as the cells are filled;
+		/// positions outside the bounds give out-of-range cells, which read as 0.
 		/// </summary>
 		public float this[Vector2 loc] {
 			get {
-                float x = (loc.X - bounds.MinX) / bounds.Width;
-                float y = (loc.Y - bounds.MinY) / bounds.Height;
+                float x = (bounds.MaxX - loc.X) / bounds.Width;
+                float y = (bounds.MaxY - loc.Y) / bounds.Height;
                 int row = (int)(y * (rows - 1));
                 int col = (int)(x * (cols - 1));
 				return this[row, col];
@@ -176,12 +175,11 @@ namespace Cursed
                             if (kob is Druid)
                             {
                                 // A druid counts as a fixed strength of 1, which is negated when
-                                // mean. Negative strengths are skipped below, so a mean druid adds
-                                // nothing.
+                                // mean, so a mean druid subtracts density.
                                 stren = 1;
                                 if (kob.Mean) stren *= -1;
                             }
-                            if (stren <= 0) continue;
+                            else if (stren <= 0) continue;
                             float d = distance(cellLoc, kob.GobInfo.Loc);
                             densities[r, c] += d * stren;
                         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Cursed {
     /// <summary>
-    /// Wall-clock timing per label plus an FPS estimate taken every 31 ticks.
+    /// Wall-clock timing per label plus an FPS estimate taken every 30 ticks.
     /// </summary>
     public class Profiler {
         private bool enabled;
@@ -26,20 +26,16 @@ namespace Cursed {
             counts = new Dictionary<string, long>();
             ticks = 0L;
             lastFPSTick = 0L;
+            lastFPSTickTime = DateTime.Now;
         }
         public void Tick() {
             ticks++;
-            // Measures over ticks beyond 30 since the last sample, but divides by 30 frames. Hours
-            // and days in the span are ignored.
-            if(ticks - lastFPSTick > 30L) {
+            // Measures over the 30 ticks since the last sample and divides by 30 frames.
+            if(ticks - lastFPSTick >= 30L) {
                 DateTime now = DateTime.Now;
                 TimeSpan ts = now.Subtract(lastFPSTickTime);
                 lastFPSTickTime = now;
-                // Milliseconds, Seconds and Minutes are components, summed here into a total;
-                // hours are dropped.
-                long ms = ts.Milliseconds;
-                ms += 1000*ts.Seconds;
-                ms += 60000*ts.Minutes;
+                long ms = (long)ts.TotalMilliseconds;
                 fps = 30 / (ms*0.001f);
                 lastFPSTick = ticks;
             }
@@ -68,8 +64,8 @@ namespace Cursed {
             if(elapsed > maxTimes[label])
                 maxTimes[label] = elapsed;
             counts[label]++;
-            // Returns only the millisecond component, so 1.25 s comes back as 250.
-            return elapsed.Milliseconds;
+            // Returns the whole elapsed time, so 1.25 s comes back as 1250.
+            return (long)elapsed.TotalMilliseconds;
         }
         public void Print() {
             if(!enabled)
@@ -77,15 +73,13 @@ namespace Cursed {
             Console.WriteLine("Profiler:");
             foreach(string label in totalTimes.Keys) {
                 TimeSpan ts = totalTimes[label];
-                long ms = ts.Milliseconds;
-                ms += 1000*ts.Seconds;
-                ms += 60000*ts.Minutes;
+                long ms = (long)ts.TotalMilliseconds;
                 long count = counts[label];
                 // When ticks is 0 these floats come out as infinity or NaN, not an exception.
                 float callsPerTick = (1f*count)/ticks;
                 float msAvg = (1f*ms)/count;
                 float msTick = (1f*ms)/ticks;
-                Console.WriteLine(" "+label+": "+callsPerTick+" calls/tick, "+msTick+"ms/tick, "+msAvg+"ms avg, "+maxTimes[label].Milliseconds+"ms max");
+                Console.WriteLine(" "+label+": "+callsPerTick+" calls/tick, "+msTick+"ms/tick, "+msAvg+"ms avg, "+(long)maxTimes[label].TotalMilliseconds+"ms max");
             }
         }
         public bool Enabled {

@@ -146,8 +146,9 @@ namespace Cursed.col
             }
             else
             {
-                Gob A = (Gob)fixtureA.GetUserData();
-                Gob B = (Gob)fixtureB.GetUserData();
+                // Two views give no gobs, so they fall to the null check below.
+                Gob A = fixtureA.GetUserData() as Gob;
+                Gob B = fixtureB.GetUserData() as Gob;
 
                 // Order matters. Null and effect checks come first, and the sensor mismatch
                 // returns true before the Transcendent check. So sensors still detect transcendent
@@ -275,9 +276,10 @@ namespace Cursed.col
             Bounds boundingBox = game.ActiveRegion;
 
             IEnumerator<Mob> e = mobs.GetEnumerator();
-            // With no mobs, root is left as it was, either null or the previous tree.
+            // With no mobs, root is left null or emptied of the mobs it held.
             if (!e.MoveNext())
             {
+                if (root != null) root.Clear();
                 return;
             }
             // The first pass sizes the tree to the union of in-region mob bounds before insertion.
@@ -317,8 +319,8 @@ namespace Cursed.col
 
         /// <summary>
         /// The tree is rebuilt first so queries see current positions. Mob touches are cleared and
-        /// collected, then tile touches are cleared and added on top. Mobs outside the active
-        /// region skip clearTouch and keep their old touch state.
+        /// collected, then tile touches are cleared and added on top. Effects and mobs outside the
+        /// active region skip clearTouch and keep their old touch state.
         /// </summary>
         public virtual void HandleCollisions()
         {
@@ -364,7 +366,7 @@ namespace Cursed.col
             foreach (Mob mob0 in mobs)
             {
                 m = mob0;
-                if (!boundingBox.Intersects(m.Bounds))
+                if (m.IsEffect || !boundingBox.Intersects(m.Bounds))
                 {
                     continue;
                 }
@@ -521,7 +523,7 @@ namespace Cursed.col
 
         public virtual void Update(Microsoft.Xna.Framework.GameTime gameTime)
         {
-            float deltaTime = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            float deltaTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
 
             // Collisions use positions from before this frame's movement, and UpdatePosition runs

@@ -64,7 +64,7 @@ namespace Cursed.col {
                 Circle circle =  (shape as Circle);
                 CircleShape circleShape = new CircleShape();
                 circleShape._radius = circle.Radius * scale;
-                circleShape._p = circle.Center;
+                circleShape._p = circle.Center * scale;
                 fixtureDef.shape = circleShape;
                 fixtureDef.friction = 0;
             } else {
@@ -135,9 +135,8 @@ namespace Cursed.col {
 
             world.ClearForces();
 
-            // Uses only the Milliseconds part of the elapsed time, so a 16 ms frame gives a step
-            // of 0.016 seconds.
-            float timeStep = gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            // The whole elapsed time in seconds, so a 16 ms frame gives a step of 0.016 seconds.
+            float timeStep = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             // Update positions before collisions
             foreach (Mob mob in mobs) {
@@ -214,9 +213,8 @@ namespace Cursed.col {
         }
 
         public override void RemoveMob(Mob mob) {
-            // A gob that never got a body is skipped, which also leaves it in the base
-            // collections.
-            if (mob.CollisionInfo == null) return;
+            // A gob that never got a body has none to destroy; it leaves the base collections.
+            if (mob.CollisionInfo == null) { base.RemoveMob(mob); return; }
             Body body = (mob.CollisionInfo as B2DCollisionInfo).body;
             world.DestroyBody(body);
             mob.CollisionInfo = null;
@@ -229,7 +227,7 @@ namespace Cursed.col {
         }
 
         public override void RemoveTile(Tile tile) {
-            if (tile.CollisionInfo == null) return;
+            if (tile.CollisionInfo == null) { base.RemoveTile(tile); return; }
             Body body = (tile.CollisionInfo as B2DCollisionInfo).body;
             world.DestroyBody(body);
             tile.CollisionInfo = null;

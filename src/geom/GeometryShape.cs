@@ -18,7 +18,7 @@ namespace Cursed.geom
         private Geometry geom;
         private Vector2 translation;
         private float rotation;
-        private float scale;
+        private float scale = 1;
 
         /// <summary>
         /// Gets the vector separating this IShape object from another one.
@@ -36,8 +36,8 @@ namespace Cursed.geom
         }
 
         /// <summary>
-        /// Translation, rotation and scale begin at zero. The first setTransform call therefore
-        /// applies a scale of 0 unless Scale is assigned.
+        /// Translation and rotation begin at zero and scale at one, so setting one of them leaves
+        /// the others at identity.
         /// </summary>
         protected GeometryShape(Geometry geom)
         {

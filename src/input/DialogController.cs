@@ -33,9 +33,7 @@ namespace Cursed.input
             }
             if (activated)
             {
-                // Uses only the milliseconds part of the elapsed time; frames of a second or
-                // longer would lose whole seconds.
-                elapsedTime += time.ElapsedGameTime.Milliseconds * .001f;
+                elapsedTime += (float)time.ElapsedGameTime.TotalSeconds;
                 List<Line> dialogueToBeRemoved = new List<Line>();
                 foreach (Line line in dialog)
                 {

@@ -64,7 +64,7 @@ namespace Cursed.input {
                 shiftLag = 0.1f;
                 shiftOn = true;
             } else if (shiftOn) {
-                shiftLag -= time.ElapsedRealTime.Milliseconds * 0.001f;
+                shiftLag -= (float)time.ElapsedRealTime.TotalSeconds;
                 if (shiftLag <= 0) {
                     shiftOn = false;
                 }
@@ -100,12 +100,14 @@ namespace Cursed.input {
                             else if (key == Keys.OemPlus) c = '=';
                             else if (key == Keys.OemMinus) c = '-';
                             else if (key == Keys.OemSemicolon) c = ';';
-                            else {
+                            else if (key == Keys.Space || key == Keys.Back || (key >= Keys.A && key <= Keys.Z) || (key >= Keys.D0 && key <= Keys.D9)) {
                                 // Key codes for letters and digits match their upper-case ASCII
                                 // characters, so the cast gives the character directly.
                                 c = (char)key;
                                 if (!shiftOn) c = Char.ToLower(c);
                             }
+                            // Other keys' codes would cast to unrelated symbols, so they type nothing.
+                            else c = (char)0;
                             // Backspace's key code is 8; on an empty line it does nothing.
                             if (c == (char)8) {
                                 if (!string.IsNullOrEmpty(messageInfo.InProgress)) messageInfo.InProgress = messageInfo.InProgress.Substring(0, messageInfo.InProgress.Length - 1);

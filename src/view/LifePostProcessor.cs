@@ -29,13 +29,13 @@ namespace Cursed.view
         }
 
         /// <summary>
-        /// Only stores the size and does not rebuild the vertices; draw rebuilds them when the
-        /// map's size differs.
+        /// Stores the size and rebuilds the vertices to match it.
         /// </summary>
         public void setSize(int h, int w)
         {
             this.h = h;
             this.w = w;
+            updateVertices();
         }
 
         public void draw(GraphicsDevice device, LifeMap map, Texture2D text)

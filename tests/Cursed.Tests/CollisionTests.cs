@@ -158,6 +158,10 @@ namespace Cursed.Tests
 
             Assert.Equal(0.2f, bar.Bounds.Width, 3);
             Assert.Equal(2f, bar.Bounds.Height, 3);
+
+            Rect turned = new Rect(Vector2.Zero, 2, 0.2f);
+            turned.Rotation = (float)System.Math.PI / 2;
+            Assert.Equal(2f, turned.Bounds.Height, 3);
         }
     }
 }

@@ -253,6 +253,18 @@ namespace Cursed.Tests
         }
 
         [Fact]
+        public void TheLifeMapIsBrightestWhereTheWandIsAndFadesAwayFromIt()
+        {
+            CursedGame game = Play.StartWith("New Game");
+            Play.MouseAt(game, game.Camera.Position + new Vector2(5, 3));
+            Play.Frames(game, 12);
+            Vector2 wand = game.DruidPlayer.Wand.GobInfo.Loc;
+
+            Assert.True(game.LifeMap[wand] > game.LifeMap[2 * game.Camera.Position - wand]);
+            Assert.True(game.LifeMap[wand] > game.LifeMap[wand + new Vector2(0.75f, 0)]);
+        }
+
+        [Fact]
         public void TheHudBarsFollowThePlayersManaAndHealth()
         {
             CursedGame game = Play.StartWith("New Game");

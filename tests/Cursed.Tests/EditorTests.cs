@@ -116,6 +116,7 @@ namespace Cursed.Tests
             Play.Keys();
             Play.Frames(game, 1);
             Type(game, "Bx;");
+            Play.Press(game, Keys.F7);
             Play.Press(game, Keys.Back);
             Assert.Equal("aBx", Line(game).InProgress);
 

@@ -161,6 +161,18 @@ namespace Cursed.Tests
         }
 
         [Fact]
+        public void AFamiliarChooserClickedWithNoPlayerDoesNothing()
+        {
+            CursedGame game = Play.Start();
+            Play.Load(game, "new");
+            Add<FamiliarChooser>(game, new FamiliarChooserInfo { Loc = game.Camera.Position });
+
+            ClickAt(game, game.Camera.Position, false);
+
+            Assert.Null(game.DruidPlayer);
+        }
+
+        [Fact]
         public void TheFamiliarGoesAfterCastLife()
         {
             CursedGame game = Play.StartWith("Tutorial");

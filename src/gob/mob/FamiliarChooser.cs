@@ -70,11 +70,10 @@ namespace Cursed.gob.mob {
 		public override void control(ControlInfo cInfo) {
             if (cInfo is MouseCursorInfo) {
                 MouseCursorInfo mouseInfo = (MouseCursorInfo)cInfo;
-                if (mouseInfo.Clicked) {
+                if (mouseInfo.Clicked && CursedGame.DruidPlayer != null) {
                     // A click counts as a hit when a small 0.1 radius circle at the mouse overlaps
                     // the chooser's circle.
                     if (Shape.intersects(new Circle(mouseInfo.Mouse, 0.1f))) {
-                        // These calls use DruidPlayer with no null check, unlike Update.
                         if (FamiliarChooserInfo.WhichFamiliar >= 0)
                         {
                             CursedGame.DruidPlayer.SummonFamiliar(FamiliarChooserInfo.WhichFamiliar);

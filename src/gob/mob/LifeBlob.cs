@@ -130,6 +130,7 @@ namespace Cursed.gob.mob
 
 				if (g is Kob)
 				{
+					if ((Source != null) && (((Kob)g).Mean == Source.Mean)) continue;
 					count++;
 				}
 			}

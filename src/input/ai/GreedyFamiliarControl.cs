@@ -151,7 +151,7 @@ namespace Cursed.input.ai
  						dirInfo.Direction = Vector2.Transform(direction, Matrix.CreateRotationZ(MathHelper.PiOver4 + .2f));
 					} else if(iload && distance2 < 2) {
 						dirInfo.Direction = Vector2.Transform(direction, Matrix.CreateRotationZ(MathHelper.PiOver4));
-				} else
+				} else if (dirInfo.Direction == Vector2.Zero)
 				{
 					dirInfo.Direction = direction;
 				}

@@ -80,9 +80,8 @@ namespace Cursed.input.ai
                             if (mob is Druid)
                             {
                                 Vector2 diffVector = mob.GobInfo.Loc - fmr.Loc;
-                                // Squared distance is compared against a sum of scales, not its
-                                // square.
-                                if (diffVector.LengthSquared() < 0.8 *
+                                // The distance is compared against a share of the sum of scales.
+                                if (diffVector.Length() < 0.8 *
                                     ((mob as Druid).DruidInfo.Scale + fmr.FamiliarInfo.Scale))
                                 {
                                     //Change direction

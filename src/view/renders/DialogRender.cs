@@ -169,8 +169,9 @@ namespace Cursed.view.renders
                     nextWord = " " + nextWord;
 
                 nextWordSize = this.getStringLength(nextWord);
-                // A word that alone exceeds maxWidth still starts a new line; it is never split.
-                if (nextWordSize + aaSize < maxWidth)
+                // A word that alone exceeds maxWidth still starts a new line, or the first; it is
+                // never split.
+                if (nextWordSize + aaSize < maxWidth || n == 0)
                 {
                     aa += nextWord;
                     aaSize += nextWordSize;

@@ -43,7 +43,7 @@ namespace Cursed.view.renders
         {
             WaterRenderInfo wInfo = (WaterRenderInfo)info;
             // Each water tile keeps its own clock, advanced by real time, not game time.
-            wInfo.w += time.ElapsedRealTime.Milliseconds * .001f;
+            wInfo.w += (float)time.ElapsedRealTime.TotalSeconds;
             // The texture parameter is reset only when it changes between draws.
             if (lastTexture != info.Texture)
             {

@@ -73,9 +73,9 @@ namespace Cursed.gob.mob.effects
                 // Falls off as a Gaussian of the distance. At distance 0 the push is 8; at
                 // distance 4, len2 = 16 and the push is 8·e^-2, about 1.08.
                 float magnitude = 8 * (float)Math.Exp(-len2 / 8.0f);
-                // If the player sits exactly on the fog, offset is zero before Normalize, and the
-                // result depends on how XNA normalizes a zero vector.
-                this.offset.Normalize();
+                // If the player sits exactly on the fog, offset stays zero rather than normalizing
+                // to NaN.
+                if (this.offset != Vector2.Zero) this.offset.Normalize();
                 this.offset *= magnitude;
             }
             else

@@ -71,9 +71,8 @@ namespace Cursed.gob.mob.kob
 
 
             hitSound = Cursed.sound.SoundIDs.DemonHit(CursedGame);
-            // spinAttackSound is never assigned here, so a spin attack on a plain Demon calls stop
-            // on null.
             basicAttackSound = Cursed.sound.SoundIDs.FamiliarBasicAttack(CursedGame);
+            spinAttackSound = Cursed.sound.SoundIDs.FamiliarSpinAttack(CursedGame);
             deathSound = Cursed.sound.SoundIDs.DemonDeath(CursedGame);
 
             addLifeBar();
