@@ -33,9 +33,7 @@ namespace Cursed.view
         /// </summary>
         public void setSize(int h, int w)
         {
-            this.h = h;
-            this.w = w;
-            updateVertices();
+            setGrid(h, w);
         }
 
         public void draw(GraphicsDevice device, LifeMap map, Texture2D text)

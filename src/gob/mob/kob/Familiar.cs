@@ -32,7 +32,6 @@ namespace Cursed.gob.mob.kob {
 
 		public override void Load() {
 			base.Load();
-			spinAttackSound = SoundIDs.FamiliarSpinAttack(CursedGame);
             SoundIDs.FamiliarSummon(CursedGame).play();
 		}
 
