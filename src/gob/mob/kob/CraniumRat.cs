@@ -1,126 +1,53 @@
-using Cursed.geom;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Cursed.input;
 using Cursed.view;
-using Cursed.view.renders;
 
 namespace Cursed.gob.mob.kob
 {
     /// <summary>
-    /// Default stats for flying demons. Subclasses override some of these after this constructor
-    /// has run.
+    /// Rats share sight: each inherits what every rat it sees has seen, so sighting spreads along
+    /// chains of rats over successive frames.
     /// </summary>
-    public class DemonInfo : KobInfo
+    public class CraniumRat : Demon
     {
-        public DemonInfo()
+
+        public CraniumRat(CursedGame game, CraniumRatInfo info) : base(game, info)
         {
-            lungeRange = 4;
-            ViewRange = 5;
-            Thrust = 5;
-            Drag = 2;
-            tailLength = 10;
-            Transparency = 1;
-            // Negative energy makes log(energy+1) undefined, or negative infinity at -1, in
-            // LifeMap's kob strength, so demons are skipped there and add no life.
-            Energy = -1;
-            // Mass is taken from Scale as it stands at this point; a Scale set later by a subclass
-            // does not change it.
-            Mass = Scale;
-            Depth = -1;
-            spinAttack = false;
-            strength = 1;
-            Preset = "Demon";
-            attackSpeed = 1;
-            Aquaphobic = false;
-            Flying = true;
+           
         }
 
-        public override Gob Create(CursedGame game)
-        {
-            return new Demon(game, this);
-        }
+       
 
-        float attackSpeed;
-        public float AttackSpeed
+        public override void Update(GameTime gameTime)
         {
-            set
-            {
-                attackSpeed = value;
-            }
-            get
-            {
-                return attackSpeed;
-            }
-        }
 
-        float strength;
-        public float StrengthFactor
-        {
-            set
-            {
-                strength = value;
-            }
-            get
-            {
-                return strength;
-            }
-        }
 
-        int tailLength;
-        public int TailLength
-        {
-            set
+            // Gathered into a side set because SeenMobs cannot change while it is enumerated.
+            HashSet<Mob> add = new HashSet<Mob>();
+
+            foreach (Mob mob in SeenMobs)
             {
-                tailLength = value;
-            }
-            get
-            {
-                return tailLength;
+
+                if (mob is CraniumRat)
+                {
+                    add.UnionWith(mob.SeenMobs);
+                }
+
             }
 
+            SeenMobs.UnionWith(add);
+
+
+            
+
+            // Runs after the merge so Demon.Update and the base see the shared sightings this
+            // frame.
+            base.Update(gameTime);
         }
 
-        bool spinAttack;
-        public bool SpinAttack
-        {
-            set
-            {
-                spinAttack = value;
-            }
-            get
-            {
-                return spinAttack;
-            }
-        }
-
-        float lungeRange;
-        public float LungeRange
-        {
-            set
-            {
-                lungeRange = value;
-            }
-            get
-            {
-                return lungeRange;
-            }
-        }
     }
 
-    public class CraniumRatInfo : DemonInfo
-    {
-        public CraniumRatInfo()
-            : base()
-        {
-            // Mass is set again explicitly, because changing Scale here does not update the mass
-            // that the base constructor copied.
-            Scale = .5f;
-            Thrust = 3;
-            Mass = .2f;
-        }
 
-        public override Gob Create(CursedGame game)
-        {
-            return new CraniumRat(game, this);
-        }
-    }
+
 }
