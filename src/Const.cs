@@ -213,8 +213,7 @@ namespace Cursed
 		public const float BloodStainDepth = -0.15f;
 
 		/// <summary>
-		/// How many view sizes the view is from the active region
-		/// before the active region expands
+		/// Longest wait, in seconds, before a gob looks again for the mobs it can see
 		/// </summary>
 		public const float RescanTime = .1f;
 

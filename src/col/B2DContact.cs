@@ -228,11 +228,8 @@ namespace Cursed.col
             maxTileX = -int.MaxValue;
             minTileY = int.MaxValue;
             maxTileY = -int.MaxValue;
-            Tile t;
-            foreach (Tile t0 in tiles)
+            foreach (Tile t in tiles)
             {
-                t = t0;
-
                 if (t.X < minTileX) minTileX = t.X;
                 if (t.Y < minTileY) minTileY = t.Y;
                 if (t.X > maxTileX) maxTileX = t.X;
@@ -252,10 +249,8 @@ namespace Cursed.col
                         tileGrid[x, y] = new HashSet<Tile>();
                     }
                 }
-                foreach (Tile t0 in tiles)
+                foreach (Tile t in tiles)
                 {
-                    t = t0;
-
                     tileGrid[t.X - minTileX, t.Y - minTileY].Add(t);
                 }
             }
@@ -275,9 +270,8 @@ namespace Cursed.col
         {
             Bounds boundingBox = game.ActiveRegion;
 
-            IEnumerator<Mob> e = mobs.GetEnumerator();
             // With no mobs, root is left null or emptied of the mobs it held.
-            if (!e.MoveNext())
+            if (mobs.Count == 0)
             {
                 if (root != null) root.Clear();
                 return;
@@ -286,11 +280,8 @@ namespace Cursed.col
             // Both passes use the same filter, so every inserted mob lies inside the box.
             Bounds box = Bounds.Nothing;
 
-            Mob mob;
-            foreach (Mob mob0 in mobs)
+            foreach (Mob mob in mobs)
             {
-                mob = mob0;
-
                 if (!boundingBox.Intersects(mob.Bounds))
                 {
                     continue;
@@ -304,10 +295,8 @@ namespace Cursed.col
 
             root.Clear();
             root.Initialize(box);
-            foreach (Mob mob0 in mobs)
+            foreach (Mob mob in mobs)
             {
-                mob = mob0;
-
                 if (!boundingBox.Intersects(mob.Bounds))
                 {
                     continue;
@@ -327,11 +316,8 @@ namespace Cursed.col
             buildQT();
             Bounds boundingBox = game.ActiveRegion;
 
-            Mob mob;
-            foreach (Mob mob0 in mobs)
+            foreach (Mob mob in mobs)
             {
-                mob = mob0;
-
                 if (mob.IsEffect || !boundingBox.Intersects(mob.Bounds))
                 {
                     continue;
@@ -355,17 +341,13 @@ namespace Cursed.col
                 }
             }
 
-            Tile tile;
-            foreach (Tile t0 in tiles)
+            foreach (Tile tile in tiles)
             {
-                tile = t0;
                 tile.clearTouch();
             }
 
-            Mob m;
-            foreach (Mob mob0 in mobs)
+            foreach (Mob m in mobs)
             {
-                m = mob0;
                 if (m.IsEffect || !boundingBox.Intersects(m.Bounds))
                 {
                     continue;
@@ -392,11 +374,8 @@ namespace Cursed.col
                         // cell.
                         if (m.Shape.intersects(rect))
                         {
-                            ICollection<Tile> es = TilesAt(x, y);
-                            foreach (Tile tile0 in es)
+                            foreach (Tile tile in TilesAt(x, y))
                             {
-                                tile = tile0;
-
                                 m.Touch(tile);
                                 tile.Touch(m);
                             }
@@ -404,15 +383,14 @@ namespace Cursed.col
                     }
                 }
             }
-            // Runs once, after all touches are recorded. Every mob is pushed, including effects
+            // Runs Const.PushIterations times, after all touches are recorded. Every mob is pushed, including effects
             // and mobs outside the region.
-            for (int i = 0; i < 1; i++)
+            for (int i = 0; i < Const.PushIterations; i++)
             {
-                foreach (Mob mob0 in mobs)
+                foreach (Mob m in mobs)
                 {
-                    m = mob0;
                     // push apart dense mobs
-                    m.Push(1f);
+                    m.Push(Const.PushFactor);
                 }
             }
         }
@@ -514,9 +492,8 @@ namespace Cursed.col
             {
                 for (int y = MinY; y <= MaxY; y++)
                 {
-                    ICollection<Tile> es = TilesAt(x, y);
-                    foreach (Tile e in es)
-                        pool.Add(e);
+                    foreach (Tile tile in TilesAt(x, y))
+                        pool.Add(tile);
                 }
             }
         }
@@ -529,10 +506,8 @@ namespace Cursed.col
             // Collisions use positions from before this frame's movement, and UpdatePosition runs
             // afterwards.
             HandleCollisions();
-            Mob mob;
-            foreach (Mob mob0 in mobs)
+            foreach (Mob mob in mobs)
             {
-                mob = mob0;
                 mob.UpdatePosition(deltaTime);
             }
         }

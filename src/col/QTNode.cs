@@ -59,7 +59,7 @@ namespace Cursed.col
                 maxSize = Math.Max(maxSize, gob.Bounds.Height);
                 // The seventh mob causes the split. Six stored mobs plus the new one are then
                 // handed out to the quadrants.
-                if (gobs.Count == 6 && bounds.Width > maxSize && bounds.Height > maxSize)
+                if (gobs.Count == Const.MaxQTChildren && bounds.Width > maxSize && bounds.Height > maxSize)
                 {
                     hasChildren = true;
                     float x = bounds.Center.X;
@@ -76,8 +76,8 @@ namespace Cursed.col
                     childTrees[1].Initialize(new Bounds(bounds.MinX, y, x, bounds.MaxY));
                     childTrees[2].Initialize(new Bounds(x, bounds.MinY, bounds.MaxX, y));
                     childTrees[3].Initialize(new Bounds(x, y, bounds.MaxX, bounds.MaxY));
-                    foreach (Mob ahhhh in gobs)
-                        addSub(ahhhh);
+                    foreach (Mob stored in gobs)
+                        addSub(stored);
                     addSub(gob);
                 }
                 else

@@ -74,7 +74,7 @@ namespace Cursed.editor
 
         private MouseTrailController mouseTrailController;
         private KeyDirectionController directionController;
-        private TildeControl escapeControl;
+        private TildeControl tildeControl;
         private TextInputController textController;
         private Cursed.view.Console console;
 
@@ -114,9 +114,9 @@ namespace Cursed.editor
             directionController.Push(this);
 
 
-            escapeControl = new TildeControl();
-            game.AddController(escapeControl);
-            escapeControl.Push(this);
+            tildeControl = new TildeControl();
+            game.AddController(tildeControl);
+            tildeControl.Push(this);
 
             textController = new TextInputController();
             game.AddController(textController);
@@ -194,9 +194,7 @@ namespace Cursed.editor
             {
                 if(info is TildeControlInfo)
                 {
-                    // active is false on this path, so this always activates.
-                    if (active) deactivate();
-                    else activate();
+                    activate();
                 }
 
                 return;
@@ -286,10 +284,10 @@ namespace Cursed.editor
                     {
                         // Zoom is exponential in vertical drag: 20 units of drag multiplies the
                         // starting zoom by e, clamped to 0.05..2.
-                        float max = zoomStart * (float) Math.Exp( 0.05 * (delta.Y - loc.Y));
-                        if (max < 0.05f) max = 0.05f;
-                        if (max > 2f) max = 2f;
-                        camera.Zoom = max;
+                        float zoom = zoomStart * (float) Math.Exp( 0.05 * (delta.Y - loc.Y));
+                        if (zoom < 0.05f) zoom = 0.05f;
+                        if (zoom > 2f) zoom = 2f;
+                        camera.Zoom = zoom;
                     }
                     if(mInfo.Type == MouseType.Offensive)
                     {
@@ -411,14 +409,14 @@ namespace Cursed.editor
 
                 }
 
-                Gob a = info.Create(game);
+                Gob placed = info.Create(game);
 
-                game.AddGob(a);
+                game.AddGob(placed);
 
-                System.Console.WriteLine("added a " + a.GetType().Name + " at " + a.GobInfo.Loc);
+                System.Console.WriteLine("added a " + placed.GetType().Name + " at " + placed.GobInfo.Loc);
 
                 // Right button now removes the type just placed.
-                destroyType = a.GetType();
+                destroyType = placed.GetType();
             }
 
 

@@ -114,16 +114,16 @@ namespace Cursed.geom
                 // Gaps between the boxes along each axis, where a negative value means overlap.
                 // The axis with the smaller, deeper overlap is chosen, and the result is signed by
                 // the direction of diff.
-                float egX = Math.Abs(diff.X) - 0.5f * Bounds.Width - 0.5f * other.Bounds.Width;
-                float egY = Math.Abs(diff.Y) - 0.5f * Bounds.Height - 0.5f * other.Bounds.Height;
+                float gapX = Math.Abs(diff.X) - 0.5f * Bounds.Width - 0.5f * other.Bounds.Width;
+                float gapY = Math.Abs(diff.Y) - 0.5f * Bounds.Height - 0.5f * other.Bounds.Height;
 
-                if (egX < egY)
+                if (gapX < gapY)
                 {
-                    ex.Y = egY * Math.Abs(diff.Y) / diff.Y;
+                    ex.Y = gapY * Math.Abs(diff.Y) / diff.Y;
                 }
                 else
                 {
-                    ex.X = egX * Math.Abs(diff.X) / diff.X;
+                    ex.X = gapX * Math.Abs(diff.X) / diff.X;
                 }
 
                 return ex;

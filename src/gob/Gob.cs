@@ -20,7 +20,7 @@ namespace Cursed.gob {
         protected GobInfo info;
         protected List<RenderPair> renders;
         protected RenderInfo renderInfo;
-        private bool transcendant;
+        private bool transcendent;
         private bool transient;
         private bool inert;
         private bool isEffect;
@@ -48,7 +48,7 @@ namespace Cursed.gob {
             touchedGobs = new HashSet<Gob>();
             seenMobs = new HashSet<Mob>();
             unseenMobs = new HashSet<Mob>();
-            transcendant = true;
+            transcendent = true;
             transient = false;
             inert = false;
             isEffect = false;
@@ -158,24 +158,21 @@ namespace Cursed.gob {
             GobInfo.ViewRange * 2.0f);
             CursedGame.CollectMobsInBounds(viewSearchBounds, seenMobs);
             float maxDistSquared = GobInfo.ViewRange * GobInfo.ViewRange;
-            Mob mob;
             float distSquared;
             // Removal is deferred to a second pass because a HashSet cannot be modified while it
             // is being enumerated.
-            foreach(Mob m in seenMobs) {
-                mob = m;
+            foreach(Mob mob in seenMobs) {
                 distSquared = (mob.GobInfo.Loc-GobInfo.Loc).LengthSquared();
                 if(mob == this || distSquared > maxDistSquared) {
                     unseenMobs.Add(mob);
                 }
             }
-            foreach(Mob m in unseenMobs) {
-                mob = m;
+            foreach(Mob mob in unseenMobs) {
                 seenMobs.Remove(mob);
             }
             // Next rescan in 0 to 0.1 s, randomized so objects do not all rescan on the same
             // frame.
-            timeToNextScan = (0.1f * (float)CursedGame.Random.NextDouble());
+            timeToNextScan = Const.RescanTime * (float)CursedGame.Random.NextDouble();
         }
 
         public HashSet<Mob> SeenMobs {
@@ -258,11 +255,11 @@ namespace Cursed.gob {
         }
 
         public virtual bool Transcendent {
-            get { return transcendant; }
+            get { return transcendent; }
             // On a change, existing Box2D contacts are flagged for filtering so the new setting
             // takes effect on contacts already open.
             set {
-                if(transcendant != value) {
+                if(transcendent != value) {
                     B2DCollisionInfo b2dci = (B2DCollisionInfo)CollisionInfo;
                     if(b2dci != null) {
                         foreach(Box2D.XNA.Contact contact in b2dci.contacts) {
@@ -270,7 +267,7 @@ namespace Cursed.gob {
                         }
                     }
                 }
-                transcendant = value;
+                transcendent = value;
             }
         }
 

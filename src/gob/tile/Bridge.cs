@@ -9,7 +9,7 @@ namespace Cursed.gob.tile
         {
             // Sits slightly off the ground depth, so the bridge sorts apart from the tiles it
             // crosses.
-            Depth = -.075f;
+            Depth = Const.BridgeDepth;
             
         }
 

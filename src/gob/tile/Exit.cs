@@ -36,9 +36,7 @@ namespace Cursed.gob.tile
             // not carry momentum into the new spawn point.
             if (this.GobInfo.Label != "" && this.CursedGame.DruidPlayer.DruidInfo != null)
             {
-                gob.mob.kob.DruidInfo info = this.CursedGame.DruidPlayer.DruidInfo as gob.mob.kob.DruidInfo;
-
-                info.Vel = Vector2.Zero;
+                this.CursedGame.DruidPlayer.DruidInfo.Vel = Vector2.Zero;
             }
             // SpawnLabel must be set before LoadLevel so the new level can find the matching
             // spawn.

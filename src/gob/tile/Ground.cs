@@ -18,7 +18,7 @@ namespace Cursed.gob.tile
         {
             this.drag = 0;
             this.friction = 1;
-            this.Depth = 0;
+            this.Depth = Const.GroundDepth;
 
             this.Texture = "StoneFloor";
             this.Preset = "StoneFloor";
@@ -63,7 +63,7 @@ namespace Cursed.gob.tile
             : base(x, y)
         {
             this.Label = "door";
-            this.Depth = -0.1f;
+            this.Depth = Const.FootSwitchDepth;
             this.Preset = "FootSwitch";
         }
 
@@ -131,8 +131,7 @@ namespace Cursed.gob.tile
                     // Only Doors sharing the label are triggered; other labeled gobs are ignored.
                     if (g is Door)
                     {
-                        Door d = g as Door;
-                        d.GobInfo.Triggered = true;
+                        g.GobInfo.Triggered = true;
                     }
                 }
             }

@@ -24,7 +24,7 @@ namespace Cursed.gob.tile
 
             this.infoPreset = "minion";
 
-            this.Depth = -0.2f;
+            this.Depth = Const.SpawnDepth;
 
         }
 

@@ -67,7 +67,7 @@ namespace Cursed.gob.tile {
         public ExitInfo(int x, int y) : base(x, y) {
             level = "";
             Preset = "Portal";
-            Depth = -0.1f;
+            Depth = Const.ExitDepth;
         }
 
         public override Gob Create(CursedGame game) {

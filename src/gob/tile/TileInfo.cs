@@ -30,7 +30,7 @@ namespace Cursed.gob.tile {
         public EntranceInfo(int x, int y) : base(x, y) {
             // Depth -0.1 for entrances and exits, differing from the default depth of other
             // objects.
-            Depth = -0.1f;
+            Depth = Const.EntranceDepth;
         }
         public override Gob Create(CursedGame game) {
             return new Entrance(game, this);

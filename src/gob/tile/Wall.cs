@@ -17,7 +17,7 @@ namespace Cursed.gob.tile
             : base(x, y)
         {
             this.isShort = false;
-            this.Depth = -5.0f;
+            this.Depth = Const.WallDepth;
 
             this.Texture = "RockWall";
             this.Preset = "StoneWall";
@@ -56,7 +56,7 @@ namespace Cursed.gob.tile
             this.inverted = false;
 
             this.Label = "door";
-            this.Depth = -5.0f;
+            this.Depth = Const.DoorClosedDepth;
 
             this.Preset = "StoneDoor";
         }
@@ -163,14 +163,14 @@ namespace Cursed.gob.tile
 
         public override void Update(GameTime gameTime)
         {
-            bool playerTouching = false;
+            bool mobInDoorway = false;
             foreach (Gob g in this.touchedGobs)
             {
                 // Any solid Mob in the doorway blocks closing, so nothing gets trapped inside the
                 // wall.
                 if (g is mob.Mob && !g.Transcendent)
                 {
-                    playerTouching = true;
+                    mobInDoorway = true;
                 }
             }
 
@@ -182,12 +182,12 @@ namespace Cursed.gob.tile
 
             // Closing needs CanClose unless the door is inverted. A non-inverted door with
             // CanClose false stays open once opened.
-            if (this.DoorInfo.Open && !setOpen && !playerTouching && (this.DoorInfo.Inverted || this.DoorInfo.CanClose))
+            if (this.DoorInfo.Open && !setOpen && !mobInDoorway && (this.DoorInfo.Inverted || this.DoorInfo.CanClose))
             {
                 this.DoorInfo.Open = false;
                 this.closeSound.play();
             }
-            else if (!this.DoorInfo.Open && setOpen != false && (!this.DoorInfo.Inverted || this.DoorInfo.CanClose))
+            else if (!this.DoorInfo.Open && setOpen && (!this.DoorInfo.Inverted || this.DoorInfo.CanClose))
             {
                 this.DoorInfo.Open = true;
                 this.openSound.play();
@@ -197,11 +197,11 @@ namespace Cursed.gob.tile
             {
                 // When open, the door drops behind floor-level depth so mobs draw over it. When
                 // closed, it is back at wall depth.
-                this.DoorInfo.Depth = 0.2f;
+                this.DoorInfo.Depth = Const.DoorOpenDepth;
             }
             else
             {
-                this.DoorInfo.Depth = -5.0f;
+                this.DoorInfo.Depth = Const.DoorClosedDepth;
             }
 
             this.Transcendent = this.DoorInfo.Open;

@@ -19,7 +19,7 @@ namespace Cursed.gob.tile
             deep = true;
             // Slightly negative depth, the same small offset the other tiles in this level code
             // use for layering.
-            Depth = -0.01f;
+            Depth = Const.WaterDepth;
             Drag = 5;
             Preset = "Water1";
             preset2 = "Water2";
