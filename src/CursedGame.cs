@@ -190,7 +190,7 @@ namespace Cursed {
 
             MediaPlayer.IsRepeating = true;
 
-            camera = new OrthoCamera(12f, Window);
+            camera = new OrthoCamera(Const.ViewSize, Window);
 
             effect = Content.Load<Effect>("effects/BasicEffect");
             lifeEffect = Content.Load<Effect>("effects/LifeEffect");
@@ -201,14 +201,10 @@ namespace Cursed {
 
             textureLib = new TextureLib(Content);
 
-            SpriteRender sr = new SpriteRender(GraphicsDevice, effect);
-            renders[Render.RenderType.SpriteRender] = sr;
-            TrailRender tr = new TrailRender(effect, GraphicsDevice);
-            renders[Render.RenderType.TrailRender] = tr;
-            DialogRender dr = new DialogRender(this);
-            renders[Render.RenderType.DialogRender] = dr;
-            LifebarRender lr = new LifebarRender(GraphicsDevice, effect);
-            renders[Render.RenderType.LifebarRender] = lr;
+            renders[Render.RenderType.SpriteRender] = new SpriteRender(GraphicsDevice, effect);
+            renders[Render.RenderType.TrailRender] = new TrailRender(effect, GraphicsDevice);
+            renders[Render.RenderType.DialogRender] = new DialogRender(this);
+            renders[Render.RenderType.LifebarRender] = new LifebarRender(GraphicsDevice, effect);
 
             renders[Render.RenderType.WaterRender1] = new WaterRender(GraphicsDevice, effect);
             renders[Render.RenderType.WaterRender2] = new WaterRender(GraphicsDevice, effect);
@@ -327,8 +323,8 @@ namespace Cursed {
             #endregion
 
             #region update gobs
-            Bounds ab = ActiveRegion;
-            Bounds ai = InactiveRegion;
+            Bounds activeBounds = ActiveRegion;
+            Bounds inactiveBounds = InactiveRegion;
 
             profiler.Start("gob updates");
             foreach (Gob g in gobs)
@@ -340,27 +336,27 @@ namespace Cursed {
                 {
                     // The player and the player's wand always count as in the active region, so
                     // they keep updating even when far from the camera.
-                    bool inActiveRegion = g == DruidPlayer || g is Wand && ((Wand)g).Owner == DruidPlayer || ab.Intersects(g.Bounds);
+                    bool inActiveRegion = g == DruidPlayer || g is Wand && ((Wand)g).Owner == DruidPlayer || activeBounds.Intersects(g.Bounds);
                     // True only when the gob lies fully outside the larger inactive region;
                     // between the two regions a gob keeps its collider body, so it does not
                     // flicker in and out at the edge.
-                    bool inInActiveRegion = !ai.Intersects(g.Bounds);
+                    bool outsideInactiveRegion = !inactiveBounds.Intersects(g.Bounds);
 
-                    bool b = false;
+                    bool addedToCollider = false;
 
                     if (inActiveRegion && g.CollisionInfo == null)
                     {
                         collider.AddGob(g);
-                        b = true;
+                        addedToCollider = true;
                     }
-                    else if (inInActiveRegion && g.CollisionInfo != null)
+                    else if (outsideInactiveRegion && g.CollisionInfo != null)
                     {
                         collider.RemoveGob(g);
                     }
 
                     // A newly added inert gob stays active for this one frame; otherwise inert
                     // gobs are deactivated right after their collider check.
-                    if (!inActiveRegion || (g.Inert && !b))
+                    if (!inActiveRegion || (g.Inert && !addedToCollider))
                     {
                         g.Active = false;
                         continue;
@@ -380,7 +376,7 @@ namespace Cursed {
             profiler.Stop("gob updates");
             // Resets to 30 after a check frame, so a full active check happens once every 31
             // updates.
-            if (ticksUntilActiveCheck == 0) ticksUntilActiveCheck = 30;
+            if (ticksUntilActiveCheck == 0) ticksUntilActiveCheck = Const.TicksBetweenActiveChecks;
             else ticksUntilActiveCheck--;
             #endregion
 
@@ -427,7 +423,7 @@ namespace Cursed {
             GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
             GraphicsDevice.RenderState.DepthBufferEnable = false;
 
-            SortedList<Gob, Gob> gobs = new SortedList<Gob, Gob>(new GobDepthComparer());
+            SortedList<Gob, Gob> drawOrder = new SortedList<Gob, Gob>(new GobDepthComparer());
 
             Bounds cameraBounds = camera.Bounds;
             profiler.Start("gobs grab");
@@ -437,7 +433,7 @@ namespace Cursed {
             ICollection<Gob> draw = collider.GobsInBounds(cameraBounds);
             profiler.Stop("collider.GobsInBounds draw");
             foreach (Gob g in draw)
-                gobs.Add(g, g);
+                drawOrder.Add(g, g);
             #endregion
             profiler.Stop("gobs grab");
 
@@ -446,7 +442,7 @@ namespace Cursed {
             #region draw loop
 
             LastRender = null;
-            foreach (KeyValuePair<Gob, Gob> kvp in gobs)
+            foreach (KeyValuePair<Gob, Gob> kvp in drawOrder)
             {
                 Gob g = kvp.Value;
                 profiler.Start("gob.Draw");
@@ -499,7 +495,7 @@ namespace Cursed {
                 // Seconds elapsed are subtracted; alpha goes from 0 to 1 over 0.5 s, e.g. 0.25 s
                 // left gives 1 - 0.25/0.5 = 0.5.
                 fadeOutCountDown -= gameTime.ElapsedGameTime.Milliseconds * 0.001f;
-                alpha = 1 - (fadeOutCountDown / 0.5f);
+                alpha = 1 - (fadeOutCountDown / Const.LoadFadeOutTime);
                 alpha = Math.Min(1f, Math.Max(0, alpha));
                 c = new Color(0f, 0f, 0f, alpha);
                 r = new Rectangle(0, 0, Window.ClientBounds.Width, Window.ClientBounds.Height);
@@ -510,7 +506,7 @@ namespace Cursed {
                 fadeInCountDown -= gameTime.ElapsedGameTime.Milliseconds * 0.001f;
                 // The fade-in runs the other way: 0.25 s left gives alpha 0.5, reaching fully
                 // clear at 0.
-                alpha = fadeInCountDown / 0.5f;
+                alpha = fadeInCountDown / Const.LoadFadeInTime;
                 alpha = Math.Min(1f, Math.Max(0, alpha));
                 c = new Color(0f, 0f, 0f, alpha);
                 r = new Rectangle(0, 0, Window.ClientBounds.Width, Window.ClientBounds.Height);
@@ -523,9 +519,9 @@ namespace Cursed {
                 currentMenu.Draw(spriteBatch);
                 // Draws the wand sprites as a 50x50 cursor centred on the mouse while any menu is
                 // open.
-                Vector2 stiffCursor = new Vector2(Mouse.GetState().X, Mouse.GetState().Y);
-                spriteBatch.Draw(textureLib.GetTexture("WandCenter"), new Rectangle((int)stiffCursor.X - 25, (int)stiffCursor.Y - 25, 50, 50), Const.Blue);
-                spriteBatch.Draw(textureLib.GetTexture("WandRing"), new Rectangle((int)stiffCursor.X - 25, (int)stiffCursor.Y - 25, 50, 50), Const.White);
+                Vector2 mousePosition = new Vector2(Mouse.GetState().X, Mouse.GetState().Y);
+                spriteBatch.Draw(textureLib.GetTexture("WandCenter"), new Rectangle((int)mousePosition.X - 25, (int)mousePosition.Y - 25, 50, 50), Const.Blue);
+                spriteBatch.Draw(textureLib.GetTexture("WandRing"), new Rectangle((int)mousePosition.X - 25, (int)mousePosition.Y - 25, 50, 50), Const.White);
             }
             #endregion
             #region editor
@@ -552,7 +548,7 @@ namespace Cursed {
             // Keeps loadLevelName set so this is tried again each frame until the 0.5 s fade-out
             // ends.
             if (fadeOutCountDown > 0f) return;
-            fadeInCountDown = 0.5f;
+            fadeInCountDown = Const.LoadFadeInTime;
             currentMenu = null;
 
             // "new" loads an empty level and "StartScreen" the built-in title scene with the main
@@ -633,7 +629,7 @@ namespace Cursed {
 
         public void LoadLevel(string identifier)
         {
-            fadeOutCountDown = 0.5f;
+            fadeOutCountDown = Const.LoadFadeOutTime;
             loadLevelName = identifier;
             pausable = true;
         }
@@ -661,9 +657,7 @@ namespace Cursed {
                 {
                     continue; //gests handled in PlayerInfo in a respawn point list
                 }
-                GobInfo gobInfo = gob.GobInfo;
-                string gobText = gobInfo.XML;
-                tw.Write(gobText);
+                tw.Write(gob.GobInfo.XML);
             }
             tw.Write("</CursedSave>\n");
             tw.Close();
@@ -682,14 +676,14 @@ namespace Cursed {
             if (incomingLoadGobInfos != null)
             {
                 clearAllObjects();
-                Druid p = null;
+                Druid levelPlayer = null;
                 foreach (GobInfo gi in incomingLoadGobInfos)
                 {
                     Gob g = gi.Create(this);
                     if (g is Druid)
                     {
                         Druid d = (Druid)g;
-                        if (d.DruidInfo.IsPlayer) p = d;
+                        if (d.DruidInfo.IsPlayer) levelPlayer = d;
                     }
                     AddGob(g);
                 }
@@ -712,13 +706,13 @@ namespace Cursed {
                 }
                 // A player built from the level file wins; otherwise the existing player is added
                 // back, since clearAllObjects dropped it.
-                if (p == null && DruidPlayer != null)
+                if (levelPlayer == null && DruidPlayer != null)
                 {
                     AddGob(DruidPlayer);
                 }
                 else
                 {
-                    DruidPlayer = p;
+                    DruidPlayer = levelPlayer;
                 }
                 if (DruidPlayer != null)
                 {
@@ -771,27 +765,22 @@ namespace Cursed {
         /// </summary>
         private void updateGobList()
         {
-            Controller c;
-            Gob g;
             lock (gobLock)
             {
                 // Removals are applied before additions, so a controller or gob queued for both in
                 // one frame ends up present.
-                foreach (Controller b in controllersToRemove)
+                foreach (Controller c in controllersToRemove)
                 {
-                    c = b;
                     controllers.Remove(c);
                 }
                 controllersToRemove.Clear();
-                foreach (Controller b in controllersToAdd)
+                foreach (Controller c in controllersToAdd)
                 {
-                    c = b;
                     controllers.Add(c);
                 }
                 controllersToAdd.Clear();
-                foreach (Gob q in gobsToRemove)
+                foreach (Gob g in gobsToRemove)
                 {
-                    g = q;
                     if (g is Tile)
                     {
                         tiles.Remove((Tile)g);
@@ -814,9 +803,8 @@ namespace Cursed {
                     g.Loaded = false;
                 }
                 gobsToRemove.Clear();
-                foreach (Gob b in gobsToAdd)
+                foreach (Gob g in gobsToAdd)
                 {
-                    g = b;
                     if (g is Tile)
                     {
                         tiles.Add((Tile)g);
@@ -896,11 +884,11 @@ namespace Cursed {
 
         public Gob GetFirstLabeledGob(string label)
         {
-            ICollection<Gob> gobs = GetLabeledGobs(label);
-            if (gobs.Count == 0) return null;
+            ICollection<Gob> labeled = GetLabeledGobs(label);
+            if (labeled.Count == 0) return null;
             // Returns whichever gob the list holds first, which is the first one added with that
             // label.
-            IEnumerator<Gob> e = gobs.GetEnumerator();
+            IEnumerator<Gob> e = labeled.GetEnumerator();
             e.MoveNext();
             return e.Current;
         }
@@ -973,8 +961,7 @@ namespace Cursed {
                 // is larger, which leaves a margin between them.
                 float width = Camera.ViewWidth + 12f;
                 float height = Camera.ViewHeight + 12f;
-                Bounds bounds = new Bounds(Camera.Position, width, height);
-                return bounds;
+                return new Bounds(Camera.Position, width, height);
             }
         }
 
@@ -984,8 +971,7 @@ namespace Cursed {
             {
                 float width = Camera.ViewWidth + 36f;
                 float height = Camera.ViewHeight + 36f;
-                Bounds bounds = new Bounds(Camera.Position, width, height);
-                return bounds;
+                return new Bounds(Camera.Position, width, height);
             }
         }
 

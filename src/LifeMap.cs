@@ -16,8 +16,8 @@ namespace Cursed
     {
         private CursedGame game;
         private float[,] densities;
-        private int rows = 30;
-        private int cols = 40;
+        private int rows = Const.LifeMapRows;
+        private int cols = Const.LifeMapCols;
         private Bounds bounds;
         private const float F = 1f;
         /// <summary>
@@ -57,7 +57,7 @@ namespace Cursed
             return expLookup[i];
         }
 		
-		private float distance(Vector2 p1, Vector2 p2) {
+		private float falloff(Vector2 p1, Vector2 p2) {
 			return F * exp((p1 - p2).LengthSquared() * -oneOverB);
 		}
 
@@ -156,9 +156,9 @@ namespace Cursed
                         float y = ((float)r) / ((float)rows - 1);
                         // The mix is reversed: c=0 lands on MaxX and r=0 on MaxY, so grid order
                         // runs opposite to world X and Y.
-                        float x2 = x * bounds.MinX + (1 - x) * bounds.MaxX;
-                        float y2 = y * bounds.MinY + (1 - y) * bounds.MaxY;
-                        Vector2 cellLoc = new Vector2(x2, y2);
+                        float cellX = x * bounds.MinX + (1 - x) * bounds.MaxX;
+                        float cellY = y * bounds.MinY + (1 - y) * bounds.MaxY;
+                        Vector2 cellLoc = new Vector2(cellX, cellY);
                         foreach (Crystal crystal in crystals)
                         {
                             if ((crystal.GobInfo.Loc - cellLoc).Length() < crystal.GobInfo.ViewRange)
@@ -180,7 +180,7 @@ namespace Cursed
                                 if (kob.Mean) stren *= -1;
                             }
                             else if (stren <= 0) continue;
-                            float d = distance(cellLoc, kob.GobInfo.Loc);
+                            float d = falloff(cellLoc, kob.GobInfo.Loc);
                             densities[r, c] += d * stren;
                         }
                         foreach (LifeBlob lifeBlob in lifeBlobs)
@@ -190,13 +190,13 @@ namespace Cursed
                             // The sign flip comes after the skip, so blobs from a mean source do
                             // subtract density.
                             if (lifeBlob.Source != null && lifeBlob.Source.Mean) stren *= -1;
-                            float d = distance(cellLoc, lifeBlob.GobInfo.Loc);
+                            float d = falloff(cellLoc, lifeBlob.GobInfo.Loc);
                             densities[r, c] += d * stren;
                         }
                         foreach (Wand wand in wands)
                         {
                             float stren = .3f;
-                            float d = distance(cellLoc, wand.GobInfo.Loc);
+                            float d = falloff(cellLoc, wand.GobInfo.Loc);
                             densities[r, c] += d * stren;
                         }
                     }
