@@ -67,7 +67,7 @@ namespace Cursed.gob.mob
         /// <summary>
         /// Index of the line now showing. It is moved on only after that line has faded out.
         /// </summary>
-        private int i;
+        private int lineIndex;
 
         private STATUS status;
         private float elapsedTime;
@@ -99,7 +99,7 @@ namespace Cursed.gob.mob
 
             renderInfo = dri;
             // The size is measured from the text so the dialog render fits the line it draws.
-            dri.Size = ((DialogRender) CursedGame.getRender(Render.RenderType.DialogRender)).MeasureString(CreditMobInfo.Lines[i]);
+            dri.Size = ((DialogRender) CursedGame.getRender(Render.RenderType.DialogRender)).MeasureString(CreditMobInfo.Lines[lineIndex]);
 
             addRender(CursedGame.getRender(Render.RenderType.DialogRender), dri);
 
@@ -145,15 +145,15 @@ namespace Cursed.gob.mob
                 case STATUS.FADEOUT:
                     if (elapsedTime >= fadeTime)
                     {
-                        i++;
-                        if (i < CreditMobInfo.Lines.Count)
+                        lineIndex++;
+                        if (lineIndex < CreditMobInfo.Lines.Count)
                         {
                             elapsedTime = 0;
                             status = STATUS.FADEIN;
 
                             DialogRenderInfo dri = (DialogRenderInfo)renderInfo;
-                            dri.Line = CreditMobInfo.Lines[i];
-                            dri.Size = ((DialogRender)CursedGame.getRender(Render.RenderType.DialogRender)).MeasureString(CreditMobInfo.Lines[i]);
+                            dri.Line = CreditMobInfo.Lines[lineIndex];
+                            dri.Size = ((DialogRender)CursedGame.getRender(Render.RenderType.DialogRender)).MeasureString(CreditMobInfo.Lines[lineIndex]);
                         }
                         else
                         {

@@ -14,7 +14,7 @@ namespace Cursed.gob.mob
         public DialogMobInfo()
             : base()
         {
-            this.Depth = -0.11f; // hardcoded
+            this.Depth = Const.DialogDepth;
         }
 
         public override Gob Create(CursedGame game)
@@ -43,7 +43,7 @@ namespace Cursed.gob.mob
     {
         private Mob target;
         private string textLeft;
-        private float ellapsedTime = 0;
+        private float elapsedTime = 0;
 
         public DialogMob(CursedGame game, DialogMobInfo info) : base(game, info) {
             this.IsEffect = true;
@@ -98,9 +98,9 @@ namespace Cursed.gob.mob
             ((DialogRenderInfo)renderInfo).Pos = target.GobInfo.Loc
                 + new Vector2(0, target.MobInfo.Scale / .9f);
 
-            this.ellapsedTime += (float)gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            this.elapsedTime += (float)gameTime.ElapsedGameTime.Milliseconds * 0.001f;
             // Line.Length is the seconds each segment stays on screen.
-            if (this.ellapsedTime > this.DialogMobInfo.Line.Length) {
+            if (this.elapsedTime > this.DialogMobInfo.Line.Length) {
                 string nextLine = this.nextText();
                 if (nextLine == null) 
                     this.CursedGame.RemoveGob(this);
@@ -108,7 +108,7 @@ namespace Cursed.gob.mob
                     ((DialogRenderInfo)renderInfo).Line = nextLine;
                     // The timer resets only when a new segment is shown, so each segment gets the
                     // full duration.
-                    this.ellapsedTime = 0;
+                    this.elapsedTime = 0;
                 }
             }
 

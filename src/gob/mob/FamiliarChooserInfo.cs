@@ -19,7 +19,7 @@ namespace Cursed.gob.mob {
 			Preset = "SummonFrame";
             // A depth of -15 keeps the frame on a separate layer from the familiars, which use
             // -1.2.
-            Depth = -15f;
+            Depth = Const.ChooserDepth;
         }
 
         public override Gob Create(CursedGame game) {

@@ -12,7 +12,7 @@ namespace Cursed.gob.mob
         public LifeBarInfo()
         {
             // A negative depth, so the bar sorts apart from the mob it follows.
-            Depth = -20;
+            Depth = Const.LifeBarDepth;
             delay = .75f;
         }
 
@@ -25,7 +25,7 @@ namespace Cursed.gob.mob
         /// Must be set before Load, which reads its shape and scale.
         /// </summary>
         public Mob source;
-        float elapsed;
+        float timeLeft;
 
         public LifeBar(CursedGame game, LifeBarInfo info)
             : base(game, info)
@@ -50,13 +50,13 @@ namespace Cursed.gob.mob
         {
             // Counts down from Delay after a hit; visibility fades linearly from 1 to 0, e.g.
             // 0.375 s left of 0.75 s gives 0.5.
-            if (elapsed > 0)
+            if (timeLeft > 0)
             {
-                elapsed -= gameTime.ElapsedGameTime.Milliseconds * .001f;
-                if (elapsed < 0) elapsed = 0;
+                timeLeft -= gameTime.ElapsedGameTime.Milliseconds * .001f;
+                if (timeLeft < 0) timeLeft = 0;
             }
             GobInfo.Loc = source.GobInfo.Loc;
-            ((LifebarRenderInfo)RenderInfo).Visibility = elapsed / LifeBarInfo.Delay;
+            ((LifebarRenderInfo)RenderInfo).Visibility = timeLeft / LifeBarInfo.Delay;
             base.Update(gameTime);
         }
 
@@ -65,7 +65,7 @@ namespace Cursed.gob.mob
         public void hit() 
         {
             // Restarts the fade, so the bar shows at full visibility after each hit.
-            elapsed = LifeBarInfo.Delay;
+            timeLeft = LifeBarInfo.Delay;
         }
 
         public float Percent { get { return ((LifebarRenderInfo)RenderInfo).Percent; } set { ((LifebarRenderInfo)RenderInfo).Percent = value; } }

@@ -27,12 +27,12 @@ namespace Cursed.gob.mob
 	/// </summary>
 	public class LifeBurst : Mob
 	{
-        private float elapsed;
+        private float timeLeft;
         private int dir;
 		public LifeBurst(CursedGame cursed, LifeBurstInfo info) : base(cursed, info)
         {
             // Counts down from LifeSpan to zero; the fraction left drives the fade.
-            this.elapsed = info.LifeSpan;
+            this.timeLeft = info.LifeSpan;
             // Either +1 or -1, picking a random spin direction.
             this.dir = 1 - 2*CursedGame.Random.Next(2);
             this.Transient = true;
@@ -55,21 +55,21 @@ namespace Cursed.gob.mob
 
         public override void Update(Microsoft.Xna.Framework.GameTime gameTime)
         {
-            this.elapsed -= (float)gameTime.ElapsedGameTime.Milliseconds * 0.001f;
+            this.timeLeft -= (float)gameTime.ElapsedGameTime.Milliseconds * 0.001f;
             // Spins at 2 radians per second. For example, a 16 ms frame adds 0.032 rad times dir.
             this.LifeBurstInfo.AcutallySetThetaSeriouslyGuys += this.dir * (float)gameTime.ElapsedGameTime.Milliseconds * 0.001f * 2;
             // At the midpoint of a 0.5 s life, 0.25 / 0.5 gives 0.5, so alpha is about 127.
-            float newScale_ = this.elapsed / this.LifeBurstInfo.LifeSpan;
+            float lifeFraction = this.timeLeft / this.LifeBurstInfo.LifeSpan;
             // Clamped to zero so the alpha cast never goes negative on the last frame before
             // removal.
-            if (newScale_ < 0) {
-                newScale_ = 0;
+            if (lifeFraction < 0) {
+                lifeFraction = 0;
                 this.CursedGame.RemoveGob(this);
             }
             
-            Color newMask_ = (renderInfo as SpriteRenderInfo).Mask;
-            newMask_.A = (byte)(newScale_ * 255);
-            (renderInfo as SpriteRenderInfo).Mask = newMask_;
+            Color mask = (renderInfo as SpriteRenderInfo).Mask;
+            mask.A = (byte)(lifeFraction * 255);
+            (renderInfo as SpriteRenderInfo).Mask = mask;
 
             base.Update(gameTime);
         }

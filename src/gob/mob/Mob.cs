@@ -171,13 +171,13 @@ namespace Cursed.gob.mob {
                 }
                 foreach(Gob gob in touchedGobs) {
                     if(gob is Ground) {
-                        Ground st = (Ground)gob;
-                        if(st is Water && touchingBridge)
+                        Ground ground = (Ground)gob;
+                        if(ground is Water && touchingBridge)
                             continue;
                         // With several grounds touched, the highest drag and highest friction win.
                         // Off all ground, friction is 0 and walking thrust does nothing.
-                        dragPlus = Math.Max(dragPlus, st.GroundInfo.Drag);
-                        friction = Math.Max(friction, st.GroundInfo.Friction);
+                        dragPlus = Math.Max(dragPlus, ground.GroundInfo.Drag);
+                        friction = Math.Max(friction, ground.GroundInfo.Friction);
                     }
                 }
             }
@@ -208,7 +208,7 @@ namespace Cursed.gob.mob {
                 lastNonZeroDir = direction;
             if(FaceWalk) {
                 float dirTheta = (float)Math.Atan2(
-                (double)lastNonZeroDir.Y, (double)lastNonZeroDir.X);
+                lastNonZeroDir.Y, lastNonZeroDir.X);
                 if(lastNonZeroDir == Vector2.Zero)
                     dirTheta = 0;
                 MobInfo.Theta = dirTheta;

@@ -23,7 +23,7 @@ namespace Cursed.gob.mob
             height = 1;
             // The default label ties a new zone to gobs labelled door.
             Label = "door";
-            Depth = -47f;
+            Depth = Const.TriggerZoneDepth;
             // By default only druids trigger, both the player and others.
             byPlayer = true;
             byDruid = true;
@@ -90,9 +90,8 @@ namespace Cursed.gob.mob
             // Triggered is cleared every update, so it holds only in frames where an allowed gob
             // is touching.
             GobInfo.Triggered = false;
-            foreach (Gob trigger in this.TouchedGobs)
+            foreach (Gob gob in this.TouchedGobs)
             {
-                Gob gob = trigger;
                 if (canTrigger(gob))
                 {
                     this.GobInfo.Triggered = true;
@@ -105,8 +104,7 @@ namespace Cursed.gob.mob
                 ICollection<Gob> gobs = CursedGame.GetLabeledGobs(GobInfo.Label);
                 foreach (Gob g in gobs)
                 {
-                    Gob gob = g;
-                    gob.GobInfo.Triggered = true;
+                    g.GobInfo.Triggered = true;
                 }
             }
             base.Update(gameTime);

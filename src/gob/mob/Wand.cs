@@ -11,7 +11,7 @@ namespace Cursed.gob.mob
         public WandInfo()
             : base()
         {
-            this.Depth = -48; // wand needs to be above player and trail
+            this.Depth = Const.WandDepth; // wand needs to be above player and trail
         }
 
         public override Gob Create(CursedGame game)
@@ -64,7 +64,6 @@ namespace Cursed.gob.mob
         {
             this.shape = new Circle(Vector2.Zero, 0.3f);
             SpriteRenderInfo info = new SpriteRenderInfo(this.shape.Bounds);
-            TrailRenderInfo trailInfo = new TrailRenderInfo();
 
             // Mean wands get no sprite and no core, so they draw nothing here.
             if (!this.Mean)
@@ -178,7 +177,7 @@ namespace Cursed.gob.mob
     public class WandCore : Mob
     {
         private float val; // * scale to get the scale
-        private float scale; // scale to give values of the above
+        private float baseScale; // scale to give values of the above
         public WandCore(CursedGame game, WandCoreInfo info)
             : base(game, info)
         {
@@ -186,7 +185,7 @@ namespace Cursed.gob.mob
             this.Transcendent = true;
             // Captures the info scale at construction as the base; the Scale setter later changes
             // only the current scale, not this base.
-            this.scale = info.Scale;
+            this.baseScale = info.Scale;
             this.val = 1;
         }
 
@@ -204,7 +203,7 @@ namespace Cursed.gob.mob
         {
             // Recomputed every frame, so a value written through Scale lasts only until the next
             // Update.
-            this.MobInfo.Scale = this.scale * this.val;
+            this.MobInfo.Scale = this.baseScale * this.val;
             
             base.Update(gameTime);
         }

@@ -20,9 +20,9 @@ namespace Cursed.gob.mob
             destination = Vector2.Zero;
             Stuck = false;
             Mass = .1f;
-            Depth = -.4f;
-            CurrentHealth = .25f;
-            MaxHealth = .25f;
+            Depth = Const.WoodDepth;
+            CurrentHealth = Const.WoodHealth;
+            MaxHealth = Const.WoodHealth;
         }
 
         float duration;
@@ -87,7 +87,7 @@ namespace Cursed.gob.mob
 
         public override void Load()
         {
-            shape = new Circle(Vector2.Zero, .4f);
+            shape = new Circle(Vector2.Zero, Const.WoodSize);
             renderInfo = new SpriteRenderInfo(shape.Bounds);
             renderInfo.Texture = CursedGame.textureLib.GetTexture("WoodShot");
             renderInfo.Mask = new Color((byte)92, (byte)51, (byte)23);

@@ -22,7 +22,7 @@ namespace Cursed.gob.mob.effects
         public BloodStainInfo()
         {
             color = Color.White;
-            Depth = -0.15f;
+            Depth = Const.BloodStainDepth;
             duration = 3;
             Texture = "BloodSheet";
             Preset = "BloodStain";

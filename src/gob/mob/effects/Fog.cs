@@ -11,7 +11,7 @@ namespace Cursed.gob.mob.effects
         public FogInfo()
         {
             this.Texture = "fogPatch";
-            this.Depth = -10;
+            this.Depth = Const.FogDepth;
         }
 
         public override Gob Create(CursedGame game)
@@ -57,18 +57,18 @@ namespace Cursed.gob.mob.effects
         {
             rInfo.Transform = Matrix.CreateScale(this.MobInfo.Scale);
             rInfo.Transform *= Matrix.CreateRotationZ(this.MobInfo.Theta);
-            Vector3 loc_ = this.MobInfo.Loc3;
-            loc_.X += this.offset.X;
-            loc_.Y += this.offset.Y;
-            rInfo.Transform *= Matrix.CreateTranslation(loc_);
+            Vector3 loc = this.MobInfo.Loc3;
+            loc.X += this.offset.X;
+            loc.Y += this.offset.Y;
+            rInfo.Transform *= Matrix.CreateTranslation(loc);
         }
 
         public override void Update(GameTime gameTime)
         {
-            kob.Druid dude = this.CursedGame.DruidPlayer;
-            if (dude != null)
+            kob.Druid druid = this.CursedGame.DruidPlayer;
+            if (druid != null)
             {            
-                this.offset = this.GobInfo.Loc - dude.GobInfo.Loc;
+                this.offset = this.GobInfo.Loc - druid.GobInfo.Loc;
                 float len2 = this.offset.LengthSquared();
                 // Falls off as a Gaussian of the distance. At distance 0 the push is 8; at
                 // distance 4, len2 = 16 and the push is 8·e^-2, about 1.08.

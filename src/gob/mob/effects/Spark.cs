@@ -16,7 +16,7 @@ namespace Cursed.gob.mob.effects
             this.color = Color.White;
             this.duration = 0.2f;
             this.Scale = 0.4f;
-            this.Depth = -50;
+            this.Depth = Const.SparkDepth;
             this.Preset = "Spark";
             this.Texture = "crystal";
         }

@@ -87,9 +87,9 @@ namespace Cursed.gob.mob.kob
 		/// </summary>
 		public float EnergyAt(Vector2 loc)
 		{
-			float dx = (GobInfo.Loc - loc).LengthSquared();
+			float distanceSquared = (GobInfo.Loc - loc).LengthSquared();
 
-			return CrystalInfo.GivenEnergy * (float)Math.Exp(-dx/CrystalInfo.Width);
+			return CrystalInfo.GivenEnergy * (float)Math.Exp(-distanceSquared/CrystalInfo.Width);
 		}
 
 		public override void Update(GameTime gameTime)

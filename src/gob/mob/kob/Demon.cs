@@ -152,8 +152,8 @@ namespace Cursed.gob.mob.kob
                 info.Energy = KobInfo.Energy;
                 // A basic hit does a quarter of StrengthFactor for 0.2 s, against 0.75 for 0.4 s
                 // in a spin.
-                info.Strength = 0.25f * DemonInfo.StrengthFactor;
-                info.Duration = 0.2f;
+                info.Strength = Const.DemonClawStrength * DemonInfo.StrengthFactor;
+                info.Duration = Const.DemonClawAttackDuration;
 
                 Circle shape = new Circle(Vector2.Zero,0.5f);
 
@@ -163,7 +163,7 @@ namespace Cursed.gob.mob.kob
 
                 CursedGame.AddGob(attack);
 
-                CoolDown += 0.5f/DemonInfo.AttackSpeed;
+                CoolDown += Const.DemonClawAttackCoolDown/DemonInfo.AttackSpeed;
 
             }
 
@@ -178,9 +178,9 @@ namespace Cursed.gob.mob.kob
         protected void performSpinAttack()
         {
 
-            float direction = (float)Math.Acos(this.direction.X);
-            if (this.direction.Y<0) direction *= -1;
-            direction -= (float)Math.PI / 2;
+            float theta = (float)Math.Acos(direction.X);
+            if (direction.Y<0) theta *= -1;
+            theta -= (float)Math.PI / 2;
 
             if(Ready)
             {
@@ -191,10 +191,10 @@ namespace Cursed.gob.mob.kob
                 AttackInfo info = new AttackInfo();
                 info.Loc = GobInfo.Loc;
                 info.Vel = MobInfo.Vel;
-                info.Theta = direction;
+                info.Theta = theta;
                 info.Energy = KobInfo.Energy;
-                info.Strength = 0.75f*DemonInfo.StrengthFactor;
-                info.Duration = 0.4f;
+                info.Strength = Const.DemonSpinStrength*DemonInfo.StrengthFactor;
+                info.Duration = Const.DemonSpinAttackDuration;
 
                 // Hit radius grows with the kob's scale: 0.75 at scale 1.
                 Circle shape = new Circle(Vector2.Zero, KobInfo.Scale*0.75f);
@@ -202,7 +202,7 @@ namespace Cursed.gob.mob.kob
                 Attack attack = new SpinAttack(CursedGame, info, this, shape);
                 CursedGame.AddGob(attack);
 
-                CoolDown += 2f / DemonInfo.AttackSpeed;
+                CoolDown += Const.DemonSpinAttackCoolDown / DemonInfo.AttackSpeed;
             }
 
             
@@ -235,8 +235,6 @@ namespace Cursed.gob.mob.kob
         public override void Update(GameTime gameTime)
         {
 
-            Vector2 lastLoc = GobInfo.Loc;
-
             // Adds the master of each seen familiar to SeenMobs, so seeing a familiar also reveals
             // its druid.
             HashSet<Mob> seen = new HashSet<Mob>();
@@ -267,10 +265,10 @@ namespace Cursed.gob.mob.kob
 
                     if(gob is Kob && ((Kob)gob).Mean != Mean)
                     {
-                        Vector2 direction = gob.GobInfo.Loc - GobInfo.Loc;
+                        Vector2 toTarget = gob.GobInfo.Loc - GobInfo.Loc;
                         // Normalize on coincident locations yields NaN components.
-                        direction.Normalize();
-                        performBasicAttack(direction);
+                        toTarget.Normalize();
+                        performBasicAttack(toTarget);
                     }
 
 
@@ -294,7 +292,7 @@ namespace Cursed.gob.mob.kob
         {
             // Energy is clamped to 1; at 0 the mask is dark grey (0.3,0.3,0.3), at 1 green
             // (0,0.6,0).
-            float v = (float)Math.Min(1f,DemonInfo.Energy);
+            float v = Math.Min(1f,DemonInfo.Energy);
 
             renderInfo.Mask = new Color((1-v)*0.3f, (1-v)*0.3f + v * 0.6f, (1 - v) * 0.3f,DemonInfo.Transparency);
         }

@@ -25,7 +25,7 @@ namespace Cursed.gob.mob.kob
             // Mass is taken from Scale as it stands at this point; a Scale set later by a subclass
             // does not change it.
             Mass = Scale;
-            Depth = -1;
+            Depth = Const.DemonDepth;
             spinAttack = false;
             strength = 1;
             Preset = "Demon";

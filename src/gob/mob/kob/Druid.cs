@@ -206,14 +206,14 @@ namespace Cursed.gob.mob.kob
 				lifeLoc.Y += ((float) Cursed.CursedGame.Random.NextDouble()-.5f)*.5f;
 				
 				lifeBlobInfo.Loc = lifeLoc;
-				lifeBlobInfo.Decay = .5f;
-				lifeBlobInfo.Amount = .5F;
+				lifeBlobInfo.Decay = Const.DruidPoopDecay;
+				lifeBlobInfo.Amount = Const.DruidPoopAmount;
 				
 				LifeBlob lb = new LifeBlob(CursedGame, lifeBlobInfo);
 				lb.Source = this;
 				CursedGame.AddGob(lb);
 				
-				timeToNextPoop = .18f;
+				timeToNextPoop = Const.DruidRepoopTime;
 			}
 			
 			if(casting)
@@ -243,7 +243,7 @@ namespace Cursed.gob.mob.kob
 		protected void castLife(Vector2 loc)
 		{
 			// Each cast costs 0.02 mana and adds 0.1 to the cooldown, so mana 1 allows 50 casts.
-			if(Ready && DruidInfo.CurrentMana >= .02f)
+			if(Ready && DruidInfo.CurrentMana >= Const.LifeSpellMana)
 			{
 				SoundIDs.LifeCast(CursedGame).play();
 				
@@ -254,16 +254,16 @@ namespace Cursed.gob.mob.kob
 					lastSpell = loc;
 				}
 				
-				float num = 1;
-				for(int i = 0; i < num; i ++)
+				float blobsPerCast = 1;
+				for(int i = 0; i < blobsPerCast; i ++)
 				{
 					LifeBlobInfo lifeBlobInfo = new LifeBlobInfo();
 					lifeBlobInfo.Loc =
 						lastSpell
-						+ ((loc - lastSpell)*(i+1)/num)
+						+ ((loc - lastSpell)*(i+1)/blobsPerCast)
 						+ CursedGame.RandomVector2 *
 							CursedGame.RandomFloat*.5f;
-					lifeBlobInfo.Amount = 1.5f;
+					lifeBlobInfo.Amount = Const.LifeSpellAmount;
 					
 					LifeBlob lb = new LifeBlob(CursedGame, lifeBlobInfo);
 					lb.Source = this;
@@ -278,14 +278,14 @@ namespace Cursed.gob.mob.kob
 				
 				lastSpell = loc;
 				
-				CoolDown += .1f;
-				DruidInfo.CurrentMana -= .02f;
+				CoolDown += Const.LifeSpellCoolDown;
+				DruidInfo.CurrentMana -= Const.LifeSpellMana;
 			}
 		}
 		
 		protected void castWood(Vector2 loc)
 		{
-			if(Ready && DruidInfo.CurrentMana >= .02f)
+			if(Ready && DruidInfo.CurrentMana >= Const.WoodSpellMana)
 			{
 				bool combat = false;
 			
@@ -299,7 +299,7 @@ namespace Cursed.gob.mob.kob
 					
 					// Five wood pieces are spread along the line from the last point to this one,
 					// each launched from the druid at speed 5 plus the druid's velocity.
-					float fill = 5;
+					float fill = Const.WoodPerCast;
 					for(int i = 0; i < fill; i ++)
 					{
 						WoodInfo info = new WoodInfo();
@@ -312,7 +312,7 @@ namespace Cursed.gob.mob.kob
 						
 						info.Destination = destination;
 						dif.Normalize();
-						dif = dif * 5f;
+						dif = dif * Const.WoodSpeed;
 						info.Vel = dif + DruidInfo.Vel;
 						
 						Wood w = new Wood(this.CursedGame, info);
@@ -324,8 +324,8 @@ namespace Cursed.gob.mob.kob
 				
 				lastSpell = loc;
 				
-				CoolDown += .2f;
-				DruidInfo.CurrentMana -= .02f;
+				CoolDown += Const.WoodSpellCoolDown;
+				DruidInfo.CurrentMana -= Const.WoodSpellMana;
 			}
 		}
 		
@@ -333,7 +333,7 @@ namespace Cursed.gob.mob.kob
 			// Summoning is a no-op while a familiar exists; the 0.75 cost is taken before the type
 			// switch, so an unknown type still costs mana but spawns nothing.
 			if(familiar != null) return;
-			DruidInfo.CurrentMana -= .75f;
+			DruidInfo.CurrentMana -= Const.SummonCost;
 			switch(type) {
 				case 0:
 					FamiliarInfo famInfo = new FamiliarInfo();
@@ -401,14 +401,14 @@ namespace Cursed.gob.mob.kob
 			if(familiar != null) {
 				// Below 0.5 mana nothing happens; otherwise the familiar is dismissed and
 				// resummoned at the druid with the same type, for 1.25 mana in all.
-				if(DruidInfo.CurrentMana < .5f) return;
+				if(DruidInfo.CurrentMana < Const.TeleportCost) return;
 				
-				DruidInfo.CurrentMana -= .5f;
+				DruidInfo.CurrentMana -= Const.TeleportCost;
 				
 				// The type has to be read first because DismissFamiliar sets it to -1.
-				int what = DruidInfo.WhichFamiliar;
+				int familiarType = DruidInfo.WhichFamiliar;
 				DismissFamiliar();
-				SummonFamiliar(what);
+				SummonFamiliar(familiarType);
 			}
 		}
 		

@@ -24,13 +24,13 @@ namespace Cursed.gob.mob.kob
 			// The regen rates are per second, so mana refills from 0 to 1 in five seconds.
 			healthRegen = 0.05f;
 			currentMana = 1.0f;
-			maxMana = 1.0f;
-			manaRegen = 0.2f;
+			maxMana = Const.MaxMana;
+			manaRegen = Const.ManaRegen;
 			isPlayer = false;
 			
 			// Depth and ViewRange are set here because the base constructors run first and these
 			// override them.
-			Depth = -1.1f;
+			Depth = Const.DruidDepth;
 			
 			ViewRange = 10;
 			
@@ -39,7 +39,7 @@ namespace Cursed.gob.mob.kob
 			Energy = 0f;
 			EnergyDecay = 0.3f;
 			CurrentHealth = 3;
-			MaxHealth = 3;
+			MaxHealth = Const.DruidHealth;
 			
 			// WhichFamiliar is reset to 0 by Druid.Load whatever it holds here.
 			hasFamiliar0 = true;

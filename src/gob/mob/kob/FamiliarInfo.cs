@@ -12,7 +12,7 @@ namespace Cursed.gob.mob.kob {
         public FamiliarInfo() {
 			Thrust = 1.2f;
 			Drag = 0.25f;
-			Depth = -1.2f;
+			Depth = Const.FamiliarDepth;
 			Mass = 0.1f;
 			LungeDuration = 1f;
 			ViewRange = 10.0f;
