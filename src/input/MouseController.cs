@@ -59,15 +59,15 @@ namespace Cursed.input
 			float vh = camera.ViewHeight;
 			
 			// World units per pixel; e.g. a view 20 wide in an 800 pixel window gives 0.025.
-			float vpm = vw / width;
-			float vph = vh / height;
+			float unitsPerPixelX = vw / width;
+			float unitsPerPixelY = vh / height;
 			
 			// Pixels are measured from the window centre, which is where the camera position sits.
 			mouseX -= width / 2;
 			mouseY -= height / 2;
 			
-			float posX = mouseX * vpm;
-			float posY = mouseY * vph * -1;	//-1 because y is inverted
+			float posX = mouseX * unitsPerPixelX;
+			float posY = mouseY * unitsPerPixelY * -1;	//-1 because y is inverted
 			Vector2 c = camera.Position;
 
 			mousePosCurrent = new Vector2(c.X + posX, c.Y + posY);

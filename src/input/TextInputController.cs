@@ -109,7 +109,7 @@ namespace Cursed.input {
                             // Other keys' codes would cast to unrelated symbols, so they type nothing.
                             else c = (char)0;
                             // Backspace's key code is 8; on an empty line it does nothing.
-                            if (c == (char)8) {
+                            if (c == (char)Keys.Back) {
                                 if (!string.IsNullOrEmpty(messageInfo.InProgress)) messageInfo.InProgress = messageInfo.InProgress.Substring(0, messageInfo.InProgress.Length - 1);
                             } else if (key == Keys.Up) {
                                 upLine();

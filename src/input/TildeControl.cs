@@ -33,22 +33,22 @@ namespace Cursed.input
 
     public class SpaceControl : Controller
     {
-        bool tildeDown;
+        bool spaceDown;
 
         public SpaceControl()
         {
-            tildeDown = false;
+            spaceDown = false;
         }
 
         public override void act(GameTime time)
         {
             // Edge-triggered like the tilde control, so holding Space sends one SpaceControlInfo.
-            bool tilde = Keyboard.GetState()[Keys.Space] == KeyState.Down;
-            if (tilde && !tildeDown)
+            bool space = Keyboard.GetState()[Keys.Space] == KeyState.Down;
+            if (space && !spaceDown)
             {
                 if (Target != null) Target.control(new SpaceControlInfo());
             }
-            tildeDown = tilde;
+            spaceDown = space;
         }
 
         public override void cleanup()

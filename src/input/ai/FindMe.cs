@@ -140,14 +140,14 @@ namespace Cursed.input.ai
             }
             // The grid covers the bounding box of every tile. For example, tiles spanning x from
             // -2 to 3 give a width of 6.
-            int width = maxX - minX + 1;
-            int height = maxY - minY + 1;
+            int gridWidth = maxX - minX + 1;
+            int gridHeight = maxY - minY + 1;
 
-            walls = new bool[width, height];
-            closedDoors = new bool[width, height];
-            visited = new bool[width, height];
-            costs = new float[width, height];
-            directions = new Vector2[width, height];
+            walls = new bool[gridWidth, gridHeight];
+            closedDoors = new bool[gridWidth, gridHeight];
+            visited = new bool[gridWidth, gridHeight];
+            costs = new float[gridWidth, gridHeight];
+            directions = new Vector2[gridWidth, gridHeight];
 
             foreach (Tile tile in game.Tiles)
             {
@@ -177,9 +177,9 @@ namespace Cursed.input.ai
             // them.
             if (this.width > 1)
             {
-                bool[,] wider = new bool[width, height];
-                for (int x = 0; x < width; x++)
-                    for (int y = 0; y < height; y++)
+                bool[,] wider = new bool[gridWidth, gridHeight];
+                for (int x = 0; x < gridWidth; x++)
+                    for (int y = 0; y < gridHeight; y++)
                     {
                         TC tc = new TC(x + minX, y + minY);
                         wider[tc.X - minX, tc.Y - minY] = Wall(tc);
@@ -338,12 +338,11 @@ namespace Cursed.input.ai
             CursedGame.TheGame.Profiler.Start("FindMe.From pops");
             // At most 10 cells are expanded per call, so the search runs across several frames.
             // The fringe stays in memory between calls.
-            while (fringe.Count > 0 && i < 10)
+            while (fringe.Count > 0 && i < Const.MaxPathPops)
             {
                 bool hit = true;
-                foreach (TC tcTemp in starts)
+                foreach (TC tc in starts)
                 {
-                    TC tc = tcTemp;
                     hit &= Visited(tc);
                 }
                 if (hit)
@@ -358,9 +357,8 @@ namespace Cursed.input.ai
             }
             CursedGame.TheGame.Profiler.Stop("FindMe.From pops");
             Vector2 dir = Vector2.Zero;
-            foreach (TC next in starts)
+            foreach (TC tc in starts)
             {
-                TC tc = next;
                 Vector2 newDir = Direction(tc);
                 float weight = 1 - Math.Min(1, (tc.Vector2 - start).Length());
                 dir += newDir * weight;

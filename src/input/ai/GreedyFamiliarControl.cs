@@ -32,8 +32,6 @@ namespace Cursed.input.ai
 			{
 				if(!familiar.CanTouch(gob)) continue;
 				
-				Vector2 displacement = familiar.GobInfo.Loc - gob.GobInfo.Loc;
-				
 				float current = 0.0f;
 				
 				// Blobs are skipped once a demon with energy above -1 is already the best target,
@@ -72,11 +70,11 @@ namespace Cursed.input.ai
 			
 			// When the master is already touching the chosen target, the familiar homes on the
 			// master rather than the target.
-			bool iload = 
+			bool masterTouchesTarget = 
 					familiar.Master != null && familiar.Master.TouchedGobs.Contains(bestTarget);
 			
 			// A living last attacker of the master overrides the greedy choice; this runs after
-			// iload is computed, so iload still refers to the greedy pick.
+			// masterTouchesTarget is computed, so masterTouchesTarget still refers to the greedy pick.
 			if(familiar.Master != null && familiar.Master.LastAttacker != null)
 			{
 				if(familiar.Master.LastAttacker is Kob)
@@ -92,7 +90,7 @@ namespace Cursed.input.ai
 			{
 				FindMe findMe = bestTarget.FindMe(familiar);
 				
-				if(iload) findMe = familiar.Master.FindMe(familiar);
+				if(masterTouchesTarget) findMe = familiar.Master.FindMe(familiar);
 				
 				direction = findMe.From(familiar.GobInfo.Loc, familiar.GobInfo.ViewRange);
 				if(direction != Vector2.Zero) direction.Normalize();
@@ -111,19 +109,19 @@ namespace Cursed.input.ai
 				biting = bestTarget.GobInfo.Loc - familiar.GobInfo.Loc;
 			}
 			
-			float distance2 = 0;
+			float edgeGap = 0;
 			if(bestTarget != null)
-				distance2 = (bestTarget.GobInfo.Loc - familiar.GobInfo.Loc).Length();
+				edgeGap = (bestTarget.GobInfo.Loc - familiar.GobInfo.Loc).Length();
 			
 			// Gap between edges: both radii are taken off the centre distance, and a non-mob
 			// counts as radius 0.5.
 			if(bestTarget is Mob) {
-				distance2 -= ((Mob)bestTarget).MobInfo.Scale * .5f;
+				edgeGap -= ((Mob)bestTarget).MobInfo.Scale * .5f;
 			} else {
-				distance2 -= .5f;
+				edgeGap -= .5f;
 			}
 			
-			distance2 -= familiar.MobInfo.Scale * .5f;
+			edgeGap -= familiar.MobInfo.Scale * .5f;
 			
 			if(Target != null)
 			{
@@ -132,7 +130,7 @@ namespace Cursed.input.ai
 				
 				// A lunge fires only within the last unit before LungeRange, e.g. between 2 and 3
 				// when LungeRange is 3.
-				if(!iload && bestTarget is Kob) {
+				if(!masterTouchesTarget && bestTarget is Kob) {
 					float range = (bestTarget.GobInfo.Loc - familiar.GobInfo.Loc).Length();
 					if(range > familiar.DemonInfo.LungeRange - 1 
 					   && range < familiar.DemonInfo.LungeRange) {
@@ -147,9 +145,9 @@ namespace Cursed.input.ai
 				// When orbiting the master, the heading is turned 45 degrees plus 0.2 radians
 				// within one unit and 45 degrees within two, so the familiar circles instead of
 				// pushing into it.
-				if(iload && distance2 < 1) {
+				if(masterTouchesTarget && edgeGap < 1) {
  						dirInfo.Direction = Vector2.Transform(direction, Matrix.CreateRotationZ(MathHelper.PiOver4 + .2f));
-					} else if(iload && distance2 < 2) {
+					} else if(masterTouchesTarget && edgeGap < 2) {
 						dirInfo.Direction = Vector2.Transform(direction, Matrix.CreateRotationZ(MathHelper.PiOver4));
 				} else if (dirInfo.Direction == Vector2.Zero)
 				{

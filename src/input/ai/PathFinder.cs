@@ -34,8 +34,8 @@ namespace Cursed.input.ai
 
             public TCoord(Vector2 loc)
             {
-                x = (int)Math.Floor((double)(loc.X + 0.5f));
-                y = (int)Math.Floor((double)(loc.Y + 0.5f));
+                x = (int)Math.Floor(loc.X + 0.5f);
+                y = (int)Math.Floor(loc.Y + 0.5f);
             }
 
             public int x;
@@ -45,8 +45,8 @@ namespace Cursed.input.ai
             {
                 get { return new Vector2(x,y); }
                 set { 
-                    this.x = (int) Math.Floor((double) (value.X + 0.5f));
-                    this.y = (int)Math.Floor((double)(value.Y + 0.5f));
+                    this.x = (int) Math.Floor(value.X + 0.5f);
+                    this.y = (int)Math.Floor(value.Y + 0.5f);
                 
                 }
             }
@@ -201,16 +201,14 @@ namespace Cursed.input.ai
 
 
 
-            foreach (Tile t in game.TilesAt(tc.x, tc.y))
+            foreach (Tile tile in game.TilesAt(tc.x, tc.y))
             {
 
-                Tile tile = t;
                 if (!tile.Transcendent && !(tile is Door)) return float.PositiveInfinity;
             }
 
-            foreach (Tile t in game.TilesAt(tc.x, tc.y - 1))
+            foreach (Tile tile in game.TilesAt(tc.x, tc.y - 1))
             {
-                Tile tile = t;
                 if (!tile.Transcendent && !(tile is Door)) return float.PositiveInfinity;
             }
 

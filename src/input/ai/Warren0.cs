@@ -72,9 +72,9 @@ namespace Cursed.input.ai {
         protected void chaseDruid() {
 
             Vector2 druidLoc = game.DruidPlayer.GobInfo.Loc;
-            Vector2 dlogLoc = warren.GobInfo.Loc;
+            Vector2 warrenLoc = warren.GobInfo.Loc;
             Vector2 direction = game.DruidPlayer.FindMe(warren).From(warren.GobInfo.Loc, warren.GobInfo.ViewRange);
-            double dist = (druidLoc - dlogLoc).Length();
+            double dist = (druidLoc - warrenLoc).Length();
             if (dist <= 3 && dist > 2) direction *= 0.25f;
             if (dist <= 2 && dist > 1.5) direction *= 0f;
             if (dist <= 1.5) direction *= -0.25f;

@@ -36,7 +36,7 @@ namespace Cursed.input.ai
                 return;
             }
 
-            TriggerZone level3Zone;
+            TriggerZone zone;
             string sayString;
             // Each flag latches after the first touch, so a line is said only once even if the
             // companion stays in or re-enters the zone.
@@ -44,8 +44,8 @@ namespace Cursed.input.ai
             {
                 // The cast assumes a gob labelled "level3" exists and is a TriggerZone; otherwise
                 // this throws every frame.
-                level3Zone = (TriggerZone)this.game.GetFirstLabeledGob("level3");
-                if (level3Zone.TouchedGobs.Contains(warren))
+                zone = (TriggerZone)this.game.GetFirstLabeledGob("level3");
+                if (zone.TouchedGobs.Contains(warren))
                 {
                     this.level3 = true;
                     // Semicolons separate the lines passed to say.
@@ -57,8 +57,8 @@ namespace Cursed.input.ai
 
             if (!this.level3exit)
             {
-                level3Zone = (TriggerZone)this.game.GetFirstLabeledGob("level3exit");
-                if (level3Zone.TouchedGobs.Contains(warren))
+                zone = (TriggerZone)this.game.GetFirstLabeledGob("level3exit");
+                if (zone.TouchedGobs.Contains(warren))
                 {
                     this.level3exit = true;
                     sayString = "Theres the exit!";
@@ -69,8 +69,8 @@ namespace Cursed.input.ai
 
             if (!this.wrongway)
             {
-                level3Zone = (TriggerZone)this.game.GetFirstLabeledGob("wrongway");
-                if (level3Zone.TouchedGobs.Contains(warren))
+                zone = (TriggerZone)this.game.GetFirstLabeledGob("wrongway");
+                if (zone.TouchedGobs.Contains(warren))
                 {
                     this.wrongway = true;
                     sayString = "Not this way!";
