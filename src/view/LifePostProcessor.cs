@@ -36,7 +36,7 @@ namespace Cursed.view
             setGrid(h, w);
         }
 
-        public void draw(GraphicsDevice device, LifeMap map, Texture2D text)
+        public void draw(GraphicsDevice device, LifeMap map, Texture2D texture)
         {
             if (map != null)
             {
@@ -49,7 +49,7 @@ namespace Cursed.view
             effect.Parameters["View"].SetValue(camera.View);
             effect.Parameters["Projection"].SetValue(camera.Projection);
             effect.Parameters["EyePosition"].SetValue(camera.Position3);
-            effect.Parameters["BasicTexture"].SetValue(text);
+            effect.Parameters["BasicTexture"].SetValue(texture);
             // The mesh spans 0..1 in each axis. This scales it to the view, flipping Y, and
             // centres it on the camera.
             Matrix m = Matrix.CreateScale(camera.ViewWidth, -camera.ViewHeight, 1)
@@ -79,55 +79,55 @@ namespace Cursed.view
             {
                 for (int c = 0; c < w - 1; ++c)
                 {
-                    // The x1 variable holds the row and y1 the column; the position puts the
-                    // column on X and the row on Y, both normalised by the grid size minus 1.
-                    float x1 = r;
-                    float y1 = c;
+                    // The position puts the column on X and the row on Y, both normalised by the
+                    // grid size minus 1.
+                    float row = r;
+                    float col = c;
 
                     vertices[(c + r * w) * 6] = new VertexPositionColorTexture();
-                    vertices[(c + r * w) * 6].Position = new Vector3((y1 / (w - 1)), x1 / (h - 1), 0);
+                    vertices[(c + r * w) * 6].Position = new Vector3(col / (w - 1), row / (h - 1), 0);
                     vertices[(c + r * w) * 6].Color = Color.White;
-                    vertices[(c + r * w) * 6].TextureCoordinate = new Vector2(((y1) / (w - 1)), (x1) / (h - 1));
+                    vertices[(c + r * w) * 6].TextureCoordinate = new Vector2(col / (w - 1), row / (h - 1));
 
 
-                    x1 = r + 1;
-                    y1 = c + 1;
+                    row = r + 1;
+                    col = c + 1;
                     vertices[(c + r * w) * 6 + 1] = new VertexPositionColorTexture();
-                    vertices[(c + r * w) * 6 + 1].Position = new Vector3((y1 / (w - 1)), (x1) / (h - 1), 0);
+                    vertices[(c + r * w) * 6 + 1].Position = new Vector3(col / (w - 1), row / (h - 1), 0);
                     vertices[(c + r * w) * 6 + 1].Color = Color.White;
-                    vertices[(c + r * w) * 6 + 1].TextureCoordinate = new Vector2(((y1) / (w - 1)), (x1) / (h - 1));
+                    vertices[(c + r * w) * 6 + 1].TextureCoordinate = new Vector2(col / (w - 1), row / (h - 1));
 
 
-                    x1 = r + 1;
-                    y1 = c;
+                    row = r + 1;
+                    col = c;
                     vertices[(c + r * w) * 6 + 2] = new VertexPositionColorTexture();
-                    vertices[(c + r * w) * 6 + 2].Position = new Vector3((y1 / (w - 1)), x1 / (h - 1), 0);
+                    vertices[(c + r * w) * 6 + 2].Position = new Vector3(col / (w - 1), row / (h - 1), 0);
                     vertices[(c + r * w) * 6 + 2].Color = Color.White;
-                    vertices[(c + r * w) * 6 + 2].TextureCoordinate = new Vector2(((y1) / (w - 1)), (x1) / (h - 1));
+                    vertices[(c + r * w) * 6 + 2].TextureCoordinate = new Vector2(col / (w - 1), row / (h - 1));
 
 
-                    x1 = r;
-                    y1 = c;
+                    row = r;
+                    col = c;
                     vertices[(c + r * w) * 6 + 3] = new VertexPositionColorTexture();
-                    vertices[(c + r * w) * 6 + 3].Position = new Vector3((y1 / (w - 1)), x1 / (h - 1), 0);
+                    vertices[(c + r * w) * 6 + 3].Position = new Vector3(col / (w - 1), row / (h - 1), 0);
                     vertices[(c + r * w) * 6 + 3].Color = Color.White;
-                    vertices[(c + r * w) * 6 + 3].TextureCoordinate = new Vector2(((y1) / (w - 1)), (x1) / (h - 1));
+                    vertices[(c + r * w) * 6 + 3].TextureCoordinate = new Vector2(col / (w - 1), row / (h - 1));
 
 
-                    x1 = r;
-                    y1 = c + 1;
+                    row = r;
+                    col = c + 1;
                     vertices[(c + r * w) * 6 + 4] = new VertexPositionColorTexture();
-                    vertices[(c + r * w) * 6 + 4].Position = new Vector3((y1 / (w - 1)), x1 / (h - 1), 0);
+                    vertices[(c + r * w) * 6 + 4].Position = new Vector3(col / (w - 1), row / (h - 1), 0);
                     vertices[(c + r * w) * 6 + 4].Color = Color.White;
-                    vertices[(c + r * w) * 6 + 4].TextureCoordinate = new Vector2(((y1) / (w - 1)), (x1) / (h - 1));
+                    vertices[(c + r * w) * 6 + 4].TextureCoordinate = new Vector2(col / (w - 1), row / (h - 1));
 
 
-                    x1 = r + 1;
-                    y1 = c + 1;
+                    row = r + 1;
+                    col = c + 1;
                     vertices[(c + r * w) * 6 + 5] = new VertexPositionColorTexture();
-                    vertices[(c + r * w) * 6 + 5].Position = new Vector3((y1 / (w - 1)), x1 / (h - 1), 0);
+                    vertices[(c + r * w) * 6 + 5].Position = new Vector3(col / (w - 1), row / (h - 1), 0);
                     vertices[(c + r * w) * 6 + 5].Color = Color.White;
-                    vertices[(c + r * w) * 6 + 5].TextureCoordinate = new Vector2(((y1) / (w - 1)), (x1) / (h - 1));
+                    vertices[(c + r * w) * 6 + 5].TextureCoordinate = new Vector2(col / (w - 1), row / (h - 1));
 
                     // The declaration is the same on every pass; it is only created when the grid
                     // is at least 2 by 2.
@@ -147,37 +147,37 @@ namespace Cursed.view
             {
                 for (int c = 0; c < w - 1; ++c)
                 {
-                    int x1 = r;
-                    int y1 = w - (c + 1);
+                    int mapRow = r;
+                    int mapCol = w - (c + 1);
                     
                     // Map values lie in 0..1, so alpha lies in 0..255.
-                    int alpha = (int)(255 * map[x1, y1]);
+                    int alpha = (int)(255 * map[mapRow, mapCol]);
                     vertices[(c + r * w) * 6].Color.A = (byte)(alpha);
 
 
-                    x1 = r + 1;
-                    y1 = w - (c + 1) - 1;
-                    alpha = (int)(255 * map[(x1), y1]);
+                    mapRow = r + 1;
+                    mapCol = w - (c + 1) - 1;
+                    alpha = (int)(255 * map[mapRow, mapCol]);
                     vertices[(c + r * w) * 6 + 1].Color.A = (byte)(alpha);
 
-                    x1 = r + 1;
-                    y1 = w - (c + 1);
-                    alpha = (int)(255 * map[(x1), (y1)]);
+                    mapRow = r + 1;
+                    mapCol = w - (c + 1);
+                    alpha = (int)(255 * map[mapRow, mapCol]);
                     vertices[(c + r * w) * 6 + 2].Color.A = (byte)(alpha);
 
-                    x1 = r;
-                    y1 = w - (c + 1);
-                    alpha = (int)(255 * map[(x1), (y1)]);
+                    mapRow = r;
+                    mapCol = w - (c + 1);
+                    alpha = (int)(255 * map[mapRow, mapCol]);
                     vertices[(c + r * w) * 6 + 3].Color.A = (byte)(alpha);
 
-                    x1 = r;
-                    y1 = w - (c + 1) - 1;
-                    alpha = (int)(255 * map[(x1), (y1)]);
+                    mapRow = r;
+                    mapCol = w - (c + 1) - 1;
+                    alpha = (int)(255 * map[mapRow, mapCol]);
                     vertices[(c + r * w) * 6 + 4].Color.A = (byte)(alpha);
 
-                    x1 = r + 1;
-                    y1 = w - (c + 1) - 1;
-                    alpha = (int)(255 * map[(x1), (y1)]);
+                    mapRow = r + 1;
+                    mapCol = w - (c + 1) - 1;
+                    alpha = (int)(255 * map[mapRow, mapCol]);
                     vertices[(c + r * w) * 6 + 5].Color.A = (byte)(alpha);
                 }
             }

@@ -70,12 +70,10 @@ namespace Cursed.view
         /// </summary>
         public void Update(CursedGame game, MouseState mouse)
         {
-            MenuButton button;
             if (mouse.LeftButton == ButtonState.Pressed || GamePad.GetState(PlayerIndex.One).IsButtonDown(Buttons.A))
             {
-                foreach (MenuButton b in buttons)
+                foreach (MenuButton button in buttons)
                 {
-                    button = b;
                     if (button.checkPressed(new Vector2(mouse.X, mouse.Y)))
                         button.IsPressed = true;
                     else
@@ -84,9 +82,8 @@ namespace Cursed.view
             }
             else
             {
-                foreach (MenuButton b in buttons)
+                foreach (MenuButton button in buttons)
                 {
-                    button = b;
                     if (button.IsPressed && button.checkPressed(new Vector2(mouse.X, mouse.Y)))
                     {
                         button.OnPressed(game);
@@ -111,11 +108,11 @@ namespace Cursed.view
             }
             else
             {
-                spriteBatch.Draw(background, new Rectangle(0, 0, spriteBatch.GraphicsDevice.Viewport.Width, spriteBatch.GraphicsDevice.Viewport.Height), new Color(0f, 0f, 0f, 1f));
+                spriteBatch.Draw(background, new Rectangle(0, 0, spriteBatch.GraphicsDevice.Viewport.Width, spriteBatch.GraphicsDevice.Viewport.Height), Color.Black);
                 // The logo is scaled to the full height at 800:600 and centred. At 1280x720 it is
                 // 960 wide with x at 160. On viewports narrower than 4:3, x goes negative and the
                 // sides are cropped.
-                spriteBatch.Draw(subBackground, new Rectangle((spriteBatch.GraphicsDevice.Viewport.Width - spriteBatch.GraphicsDevice.Viewport.Height*800/600)/2, 0, spriteBatch.GraphicsDevice.Viewport.Height*800/600, spriteBatch.GraphicsDevice.Viewport.Height), new Color(1f, 1f, 1f, 1f));
+                spriteBatch.Draw(subBackground, new Rectangle((spriteBatch.GraphicsDevice.Viewport.Width - spriteBatch.GraphicsDevice.Viewport.Height*800/600)/2, 0, spriteBatch.GraphicsDevice.Viewport.Height*800/600, spriteBatch.GraphicsDevice.Viewport.Height), Color.White);
             }
             foreach (MenuButton b in buttons)
             {

@@ -56,14 +56,14 @@ namespace Cursed.view {
 					// that split if a floor and a wall ever need to be swapped.
 					info = new SpriteRenderInfo(unitSquareBounds);
 					info.Texture = CursedGame.textureLib.GetTexture("Wall");
-					info.Mask = new Color(0.5f,0.5f,0.5f,1f);
+					info.Mask = Const.Gray;
 					info.Render = CursedGame.TheGame.getRender(Render.RenderType.SpriteRender);
 					return info;
 
 				case "StoneDoor":
 					info = new SpriteRenderInfo(unitSquareBounds);
 					info.Texture = CursedGame.textureLib.GetTexture("gate");
-					info.Mask = new Color(0.5f, 0.5f, 0.5f, 1f);
+					info.Mask = Const.Gray;
 					info.Render = CursedGame.TheGame.getRender(Render.RenderType.SpriteRender);
 					return info;
 

@@ -58,15 +58,15 @@ namespace Cursed.view.renders
         {
             get
             {
-                return this.hw;
+                return this.size;
             }
             set
             {
-                this.hw = value;
+                this.size = value;
             }
         }
 
-        Vector2 hw = Vector2.Zero;
+        Vector2 size = Vector2.Zero;
 
     }
 
@@ -112,13 +112,13 @@ namespace Cursed.view.renders
             // Pos is made relative to the camera before mapping, so the screen center matches the
             // camera position.
             int[] p = this.getScreenCoordinates(diagInfo.Pos - this.camera.Position);
-            int x = (int)p[0];
-            int y = (int)p[1];
+            int x = p[0];
+            int y = p[1];
 
             // Half the measured size is used as the origin, so the text is drawn centered on Pos.
-            Vector2 hw_ = diagInfo.Size / 2.0f;
+            Vector2 origin = diagInfo.Size / 2.0f;
             game.SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
-            game.SpriteBatch.DrawString(font, diagInfo.Line, new Vector2(x, y), info.Mask, 0, hw_, this.scale, SpriteEffects.None, 0);
+            game.SpriteBatch.DrawString(font, diagInfo.Line, new Vector2(x, y), info.Mask, 0, origin, this.scale, SpriteEffects.None, 0);
             game.SpriteBatch.End();
         }
 
@@ -131,12 +131,12 @@ namespace Cursed.view.renders
             int winHeight = this.game.Window.ClientBounds.Height;
 
             // Get Window view width in world coordinates
-            float viewWidth_ = camera.ViewWidth;
-            float viewHeight_ = camera.ViewHeight;
+            float viewWidth = camera.ViewWidth;
+            float viewHeight = camera.ViewHeight;
 
             // Determine the ratio of pixels per coordinate unit
-            float pixPerCoordX = winWidth / viewWidth_;
-            float pixPerCoordY = winHeight / viewHeight_;
+            float pixPerCoordX = winWidth / viewWidth;
+            float pixPerCoordY = winHeight / viewHeight;
 
             // Make sure the point is translated properly
             retVal[0] = winWidth / 2 + (int)(pos.X * pixPerCoordX + .5);
@@ -156,9 +156,9 @@ namespace Cursed.view.renders
             info.Line = this.replace(info.Line);
             float maxWidth = this.floatToPixel(info.MaxWidth);
 
-            string oo = "";
-            string aa = "";
-            float aaSize = 0;
+            string formatted = "";
+            string currentLine = "";
+            float currentLineWidth = 0;
             string nextWord = "";
             float nextWordSize = 0;
             string[] words = info.Line.Split(' ');
@@ -171,25 +171,25 @@ namespace Cursed.view.renders
                 nextWordSize = this.getStringLength(nextWord);
                 // A word that alone exceeds maxWidth still starts a new line, or the first; it is
                 // never split.
-                if (nextWordSize + aaSize < maxWidth || n == 0)
+                if (nextWordSize + currentLineWidth < maxWidth || n == 0)
                 {
-                    aa += nextWord;
-                    aaSize += nextWordSize;
+                    currentLine += nextWord;
+                    currentLineWidth += nextWordSize;
                 }
                 else
                 {
-                    oo += this.center(aaSize, maxWidth) + aa + "\n";
+                    formatted += this.center(currentLineWidth, maxWidth) + currentLine + "\n";
                     // Drops the leading space from the word that starts the new line.
-                    aa = nextWord.Substring(1);
+                    currentLine = nextWord.Substring(1);
                     // Subtracts 1 rather than a space's measured width, so the carried width is
                     // approximate.
-                    aaSize = nextWordSize - 1;
+                    currentLineWidth = nextWordSize - 1;
                 }
             }
 
-            oo += this.center(aaSize, maxWidth) + aa;
-            info.Line = oo;
-            info.Size = font.MeasureString(oo);
+            formatted += this.center(currentLineWidth, maxWidth) + currentLine;
+            info.Line = formatted;
+            info.Size = font.MeasureString(formatted);
         }
 
         /// <summary>
@@ -220,17 +220,17 @@ namespace Cursed.view.renders
             return line;
         }
 
-        private string center(float Width, float maxWidth)
+        private string center(float lineWidth, float maxWidth)
         {
             // Pads with half the free width in spaces. For example, 100 px free with 10 px spaces
             // gives 5 spaces.
-            int count = (int)((maxWidth - Width) / (2*this.getCharLength(' ')));
-            string oo = "";
-            for (int h = 0; h < count; h++)
+            int count = (int)((maxWidth - lineWidth) / (2*this.getCharLength(' ')));
+            string padding = "";
+            for (int i = 0; i < count; i++)
             {
-                oo += " ";
+                padding += " ";
             }
-            return oo;
+            return padding;
         }
 
         private float floatToPixel(float value)
