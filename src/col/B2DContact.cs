@@ -383,7 +383,7 @@ namespace Cursed.col
                     }
                 }
             }
-            // Runs Const.PushIterations times, after all touches are recorded. Every mob is pushed, including effects
+            // Runs once, after all touches are recorded. Every mob is pushed, including effects
             // and mobs outside the region.
             for (int i = 0; i < Const.PushIterations; i++)
             {
